@@ -158,7 +158,7 @@ public class BasePlayer : MonoBehaviour{
 	}
 	
 	public virtual void Start () {
-		gameObject = this.gameObject;
+		gameObject = base.gameObject;
 		transform = gameObject.transform;
 		activeGround = null;
 		

@@ -136,7 +136,7 @@ public class CCBasePlayer:MonoBehaviour{
 	}
 	
 	public virtual void Start () {
-		gameObject = this.gameObject;
+		gameObject = base.gameObject;
 		transform = gameObject.transform;
 		activeGround = null;
 		

@@ -54,7 +54,7 @@ public class GUIDisplayObject : EventDispatcher<int, GUIEventHandler>
             }
         }
     }
-    protected GUIState currentDisplayState = GUIState.none;
+    protected GUIState currentDisplayState;
 
     /// <summary>
     /// Shared by every node, so drawing must be strictly nested: each PushState needs its matching

@@ -130,8 +130,8 @@ public class GUITextField : GUIInteractiveObject
 
     public virtual TextFieldAligment aligment
     {
-        set { style.alignment = value; }
-        get { return style.alignment; }
+        set { style.alignment = (TextAnchor)value; }
+        get { return (TextFieldAligment)style.alignment; }
     }
 
     public virtual Font font

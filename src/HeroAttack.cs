@@ -82,7 +82,7 @@ public class HeroAttack : Attack{
 		// only if already in POST_HIT.
 		for(int i=0;i<exitAttacks.Length;i++){
 			if(Input.GetButtonDown(Game.it.buttons[exitAttacks[i].button]) && Hero.it.level >= exitAttacks[i].availableAtLevel){
-				if(exitAttacks[i].cancelType==CancelationTypes.NORMAL){
+				if(exitAttacks[i].cancelType==CancelationTypes.BUFFERED){
 					bufferedAttack = exitAttacks[i].attack;	
 				}else if(exitAttacks[i].cancelType==CancelationTypes.INSTANT && state==AttackState.POST_HIT){
 					hero.ChangeState(HeroStates.ATTACKING, exitAttacks[i].attack);

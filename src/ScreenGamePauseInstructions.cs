@@ -68,7 +68,7 @@ public class InstructionWindow: GUIContainer  {
         _spBackgroundBlackFade.alpha = 0.4f;
 
         _contentInst = new InstructionsContentInst();
-        _contentInst.AddListener(InstructionsContentInstEvent.NEXT_SCREEN,(GUIBaseEvent ev) => {
+        _contentInst.AddListener(InstructionsContentInstEvent.BT_MOVES_LIST_CLICK,(GUIBaseEvent ev) => {
             float timeCloseTweens = _contentInst.Hide();
             // Hide returns a time in the same units as the tween durations divided by 1000, so the
             // next page is shown once the old one has faded.
@@ -77,7 +77,7 @@ public class InstructionWindow: GUIContainer  {
         
         _contentMList = new InstructionsContentMList();
         _contentMList.Hide();
-        _contentMList.AddListener((int)InstructionsContentMListEvent.BACK, (GUIBaseEvent ev) => {
+        _contentMList.AddListener((int)InstructionsContentMListEvent.BT_BACK_CLICK, (GUIBaseEvent ev) => {
             float timeCloseTweens = _contentMList.Hide();
             Timer.TimedFunction(timeCloseTweens/1000.0f, _contentInst, "Show");
         });
@@ -183,7 +183,7 @@ public class InstructionsContentInst : GUIContainer {
     }
 
     private void DispatchNextScreen(){
-        Dispatch(InstructionsContentInstEvent.NEXT_SCREEN);       
+        Dispatch(InstructionsContentInstEvent.BT_MOVES_LIST_CLICK);       
     }
 
 }
@@ -314,7 +314,7 @@ public class InstructionsContentMList : GUIContainer {
     }
 
     private void DispatchBack(){
-        Dispatch((int)InstructionsContentMListEvent.BACK);       
+        Dispatch((int)InstructionsContentMListEvent.BT_BACK_CLICK);       
     }
 
 }

@@ -2,14 +2,6 @@ using UnityEngine;
 using System;
 
 /// <summary>
-/// Dispatch types for the screen game properties.
-/// </summary>
-public enum ScreenGamePropertiesEvents
-{
-	BUTTON_HELP_CLICK
-}
-
-/// <summary>
 /// Classe que gerencia os botões da tela do game
 /// </summary>
 public class ScreenGameProperties : GUIContainer

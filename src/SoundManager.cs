@@ -97,7 +97,7 @@ public class SoundManager : MonoBehaviour {
                 DeactivateBossTrack();
                 break;
             case Events.STATE_CHANGED:
-                if ((GameStates)args[0] == GameStates.END) {
+                if ((GameStates)args[0] == GameStates.GAME_OVER) {
                     mainTrack.Fade(0f, 1f, 0f);
                     gameOverTrack.Fade(.5f, 1f, 0);
                 }
