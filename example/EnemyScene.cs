@@ -7,7 +7,7 @@ public static class EnemyScene
 {
 	/// <summary>The NavAreas' layer (ActionPlayer.navAreasLayer casts down onto it).</summary>
 	public const int NAV_LAYER = 9;
-	const float NAV_Z0 = -13f, NAV_Z1 = 15f;
+	const float NAV_Z0 = -9f, NAV_Z1 = 19f;
 
 	// clip lengths in seconds; these loop, the others hold their last frame (the tasks wait for normalizedTime 1)
 	static readonly Dictionary<string, float> s_lengths = new Dictionary<string, float> {
@@ -57,18 +57,18 @@ public static class EnemyScene
 		EnemyAttack punch = Melee("Punch", "punch", 0.08f, 1.8f, 24, 34, 2.5f, false);
 		punch.nextAttack = Melee("Kick", "kick", 0.1f, 1.8f, 28, 40, 2.5f, true);
 		Hunter(0.8f, punch, (EnemyAttack)punch.nextAttack);
-		Reactions();
+		Reactions(true);
 		Host.Asset(Go(grunt));
 
 		Enemy thrower = Body<Enemy>("Thrower", EnemyType.TYPE_2, 3.5f, 0.8f, ragdoll, true);
 		Hunter(0.8f, Ranged("Throw", "throw", bomb, 8f, 40, 1.2f, Vector3.zero, 0.12f));
-		Reactions();
+		Reactions(true);
 		Host.Asset(Go(thrower));
 
 		Enemy runner = Body<Enemy>("Runner", EnemyType.TYPE_3, 6f, 0.8f, ragdoll, true);
 		runner.firstBehavior = "Climb";
 		Hunter(1f, Melee("Slash", "slash", 0.06f, 1.6f, 20, 30, 3f, false));
-		Reactions();
+		Reactions(true);
 		Task<Climb>("Climb", "climb", 1f);
 		RunAround around = Task<RunAround>("RunAround", "run", 1.2f);
 		Task<Rest>("Rest", "rest", 1f);
@@ -85,7 +85,7 @@ public static class EnemyScene
 		Host.Asset(seed);
 		Enemy seeder = Body<Enemy>("Seeder", EnemyType.TYPE_4, 3f, 1.2f, ragdoll, true);
 		Hunter(0.8f, Ranged("Sow", "throw", seed, 9f, 40, 1.5f, new Vector3(0f, 0f, 4f), 0.1f));
-		Reactions();
+		Reactions(true);
 		Host.Asset(Go(seeder));
 
 		// waves: spawn points outside the side walls with their portals, levels of kill quotas and per-type caps
@@ -106,27 +106,29 @@ public static class EnemyScene
 		manager.levels = new[] { Level(6, 3), Level(10, 3, 1), Level(12, 2, 1, 2), Level(15, 2, 2, 1, 1), Level(99999, 3, 2, 2, 1) };
 		manager.enemiesToKillPerRound = 10;
 
-		// the Wolf: waits hidden by its portal at the back, enters, fights, runs back to it and leaves
-		Wolf wolf = Body<Wolf>("Wolf", EnemyType.TYPE_4, 6.5f, 1f, ragdoll, false);
-		Place(Go(wolf), new Vector3(-4f, 0f, 9f), 180f);
-		Boss(p_rex, "wolf", new Vector3(-4f, 0f, 9f));
+		// the Wolf: waits hidden by its portal at the front edge, enters, fights, runs back to it and leaves (drifting into
+		// the edge, not into the drop)
+		Wolf wolf = Body<Wolf>("Wolf", EnemyType.TYPE_4, 5f, 1f, ragdoll, false);
+		Boss(p_rex, "wolf", new Vector3(-6f, 0f, -6f), 180f);
 		EnemyAttack bite = Melee("Bite", "bite", 0.12f, 2.2f, 20, 30, 1.2f, false);
 		bite.shakes = new[] { new CameraShake { frame = 22, times = 4, amount = 0.2f, position = 0.1f } };
 		bite.nextAttack = Melee("Claw", "claw", 0.1f, 2.4f, 24, 36, 1.5f, true);
 		Hunter(0.8f, bite, (EnemyAttack)bite.nextAttack);
-		Reactions();
+		Reactions(false);
 		Task<LeaveArena>("LeaveArena", "leave", 1f);
 		wolf.wolfRenderer = wolf.model.renderer;
 		wolf.lifeBar = LifeBar(wolf, view);
+		wolf.trails = new[] { Scenes.Child(wolf.model, "ClawL").AddComponent<Trail>(), Scenes.Child(wolf.model, "ClawR").AddComponent<Trail>() };
+		Place(Go(wolf), new Vector3(-6f, 0f, -6f), 0f);
 		wolf.enterCamera = EnterCamera(Go(wolf));
 		GameObject wolfPortal = new GameObject("WolfPortal");
-		Place(wolfPortal, new Vector3(-4f, 0f, 9.5f), 0f);
+		Place(wolfPortal, new Vector3(-6f, 0f, -6.8f), 0f);
 		wolf.portal = new[] { Portal(wolfPortal, new Vector3(-1f, 1.5f, 0f)), Portal(wolfPortal, new Vector3(1f, 1.5f, 0f)) };
 		wolf.portalLight = Scenes.Child(wolfPortal, "PortalLight");
 		wolf.portalLight.active = false;
-		wolf.trails = new[] { Scenes.Child(wolf.model, "ClawL").AddComponent<Trail>(), Scenes.Child(wolf.model, "ClawR").AddComponent<Trail>() };
 
-		// VanKleiss: rides the main tree, enters when the trees rise, pulls the camera with his atractor, leaves when beaten
+		// VanKleiss: rides the main tree, enters when the trees rise, pulls the camera with his atractor, leaves over the back
+		// wall when beaten (he passes the walls like the evos)
 		GameObject trees = new GameObject("Trees");
 		Animation treesAnim = trees.AddComponent<Animation>();
 		treesAnim.playAutomatically = false;
@@ -136,9 +138,8 @@ public static class EnemyScene
 		GameObject treeWall = Scenes.Child(trees, "TreeWall");
 		treeWall.transform.position = new Vector3(0f, -3f, 10f);
 		treeWall.AddComponent<BoxCollider>().size = new Vector3(38f, 3f, 0.5f);
-		VanKleiss van = Body<VanKleiss>("VanKleiss", EnemyType.TYPE_4, 4.5f, 1f, ragdoll, false);
-		Place(Go(van), new Vector3(4f, 0f, 8.5f), 180f);
-		Boss(p_rex, "vankleiss", new Vector3(4f, 0f, 8.5f));
+		VanKleiss van = Body<VanKleiss>("VanKleiss", EnemyType.TYPE_4, 4.5f, 1f, ragdoll, true);
+		Boss(p_rex, "vankleiss", new Vector3(4f, 0f, 8.5f), 0f);
 		EnemyAttack vanSlash = Melee("Slash", "slash", 0.15f, 2.4f, 20, 30, 1.2f, false);
 		vanSlash.nextAttack = Melee("Spin", "spin", 0.2f, 2.4f, 30, 60, 2.5f, true);
 		Hunter(0.8f, vanSlash, Ranged("SeedThrow", "throw", seed, 9f, 40, 1.5f, new Vector3(0f, 0f, 5f), 0.1f));
@@ -148,7 +149,6 @@ public static class EnemyScene
 		van.treeWall = treeWall.GetComponent<Collider>();
 		van.phrases = new[] { Scenes.Clip("vankleiss_phrase_1", 2.5f), Scenes.Clip("vankleiss_phrase_2", 3f) };
 		van.mainCombatAudios = new[] { Scenes.Clip("vankleiss_combat_1", 1f), Scenes.Clip("vankleiss_combat_2", 1.2f) };
-		van.enterCamera = EnterCamera(Go(van));
 		van.lifeBar = LifeBar(van, view);
 		van.atractor = Scenes.Child(Go(van), "Atractor");
 		SphereCollider field = van.atractor.AddComponent<SphereCollider>();
@@ -159,14 +159,17 @@ public static class EnemyScene
 		force.force = 1.5f;
 		force.rotationInfluence = new Vector3(1f, 0f, 0f);
 		van.atractor.active = false;
+		Place(Go(van), new Vector3(4f, 0f, 8.5f), 180f);
+		van.enterCamera = EnterCamera(Go(van));
 		Vector3[] treeSpots = { new Vector3(-15f, 0f, 9f), new Vector3(15f, 0f, 9f), new Vector3(-16f, 0f, -6f), new Vector3(16f, 0f, -6f) };
-		for (int i = 0; i < treeSpots.Length; i++) Tree("Tree" + (i + 1), treeSpots[i], bomb, ragdoll);
+		for (int i = 0; i < treeSpots.Length; i++) Tree("Tree" + (i + 1), treeSpots[i], bomb, ragdoll, 3f + 1.3f * i);
 		GameObject badTree = new GameObject("BadTree");
 		Place(badTree, new Vector3(-18f, 0f, 10f), 0f);
 		BadTree bad = badTree.AddComponent<BadTree>();
 		bad.treeRenderer = Scenes.Child(badTree, "Model").AddComponent<Renderer>();
 
-		// the arena's edges: the front edge the hero's body bumps (a fall effect), the drop behind the back wall kills enemies
+		// the arena's edges: the open front edge stops everyone (the hero's body raises a fall effect); the drop behind the
+		// back wall (which enemies ignore) kills evos, not VanKleiss nor a climber
 		GameObject limit = new GameObject("ArenaLimit");
 		Place(limit, new Vector3(0f, 1f, -8f), 0f);
 		limit.AddComponent<BoxCollider>().size = new Vector3(40f, 2f, 1f);
@@ -218,10 +221,6 @@ public static class EnemyScene
 			hurt.height = 1.2f;
 		}
 		go.AddComponent<AudioSource>().playOnAwake = false;
-		EnemyRandomAudio voice = go.AddComponent<EnemyRandomAudio>();
-		voice.randomAudios = new[] { Scenes.Clip(p_name.ToLower() + "_voice_1", 1f), Scenes.Clip(p_name.ToLower() + "_voice_2", 1.2f) };
-		voice.randomTime = 7f;
-		voice.volume = 0.5f;
 		e.model = Scenes.Child(go, "Model");
 		s_model = e.model.AddComponent<Animation>();
 		e.model.AddComponent<Renderer>();
@@ -243,15 +242,20 @@ public static class EnemyScene
 		return engage;
 	}
 
-	/// <summary>Hit reactions (they play a sound on their own AudioSource).</summary>
-	static void Reactions()
+	/// <summary>Hit reactions (with a sound on their own AudioSource); the evos also mutter now and then.</summary>
+	static void Reactions(bool p_evo)
 	{
 		Voice(Task<SimpleHit>("SimpleHit", "hit", 1.5f)).hitSound = new[] { Scenes.Clip("evo_hit_1", 0.5f), Scenes.Clip("evo_hit_2", 0.5f) };
+		if (!p_evo) return;
 		Voice(Task<HeavyHit>("HeavyHit", "heavy_hit", 1f)).hitSound = new[] { Scenes.Clip("evo_heavy_hit", 0.8f) };
+		EnemyRandomAudio voice = Go(s_enemy).AddComponent<EnemyRandomAudio>();
+		voice.randomAudios = new[] { Scenes.Clip("evo_voice_1", 1f), Scenes.Clip("evo_voice_2", 1.2f) };
+		voice.randomTime = 7f;
+		voice.volume = 0.5f;
 	}
 
 	/// <summary>Boss parts: Wait (looking at Rex), EnterArena with its lines, RunAway to its exit point.</summary>
-	static void Boss(GameObject p_rex, string p_voice, Vector3 p_exit)
+	static void Boss(GameObject p_rex, string p_voice, Vector3 p_exit, float p_exitYaw)
 	{
 		if (s_enemy is VanKleiss) Task<VanKleissWait>("Wait", "idle", 1f);
 		else Task<Wait>("Wait", "idle", 1f).target = p_rex.transform;
@@ -260,15 +264,15 @@ public static class EnemyScene
 		RunAway away = Voice(Task<RunAway>("RunAway", "run", 1.2f));
 		away.goAwayAudio = Scenes.Clip(p_voice + "_go_away", 2f);
 		GameObject exit = new GameObject(s_enemy.name + "Exit");
-		Place(exit, p_exit, 0f);
+		Place(exit, p_exit, p_exitYaw);
 		away.target = exit.transform;
 	}
 
-	/// <summary>A tree: hidden in the ground (Wait) until VanKleiss comes, rises, attacks near and far, goes away after him.</summary>
-	static void Tree(string p_name, Vector3 p_position, GameObject p_bomb, GameObject p_ragdoll)
+	/// <summary>A tree: hidden in the ground (Wait) until VanKleiss comes, rises, attacks near and far (p_delay apart, so the
+	/// trees keep out of step), goes away after him.</summary>
+	static void Tree(string p_name, Vector3 p_position, GameObject p_bomb, GameObject p_ragdoll, float p_delay)
 	{
 		Enemy tree = Body<Enemy>(p_name, EnemyType.TYPE_1, 0f, 1f, p_ragdoll, true);
-		Place(Go(tree), p_position, 180f);
 		tree.firstBehavior = "Wait";
 		tree.useGravity = false;
 		Renderer look = tree.model.renderer;
@@ -280,11 +284,12 @@ public static class EnemyScene
 		light.playAutomatically = false;
 		light.clip = AnimationClip.Create("glow", 0.5f);
 		engage.luzAnim = light;
-		EnemyAttack near = Melee("ShortAttack", "short_attack", 0.1f, 3f, 30, 45, 2.5f, false);
+		EnemyAttack near = Melee("ShortAttack", "short_attack", 0.1f, 3f, 30, 45, p_delay, false);
 		near.hitBoxes[0].transform.localPosition = new Vector3(0f, 1f, 0f);
 		near.hitBoxes[0].GetComponent<BoxCollider>().size = new Vector3(9f, 2f, 9f);
-		Ranged("LongAttack", "long_attack", p_bomb, 12f, 50, 1.4f, Vector3.zero, 0.12f);
+		Ranged("LongAttack", "long_attack", p_bomb, 12f, 50, 1.4f, Vector3.zero, 0.12f).delay = p_delay;
 		Task<TreeGoAway>("GoAway", "lower", 1f).treeRenderer = look;
+		Place(Go(tree), p_position, 180f);
 	}
 
 	/// <summary>A task child of "Behaviors", off until its Enemy runs it, playing p_clip (added to the model).</summary>
@@ -476,6 +481,7 @@ public static class EnemyScene
 		return go.transform;
 	}
 
+	/// <summary>Places a root once its children are made (Scenes.Child keeps a child's world rotation).</summary>
 	static void Place(GameObject p_go, Vector3 p_position, float p_yaw)
 	{
 		p_go.transform.position = p_position;

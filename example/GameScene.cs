@@ -9,14 +9,15 @@ public static class GameScene
 
 	public static void Build(bool p_proto)
 	{
-		// managers (GUIManager first: Hero's Awake and Start use the HUD)
+		// managers, the HUD's textures and font. Game first: its INTRO change comes before GUIManager listens, so HideHud
+		// leaves up the weapons and texts that ScreenGame.Show never shows again
+		Game game = new GameObject("Game").AddComponent<Game>();
 		GameObject manager = new GameObject("GUIManager");
 		GUIManager gui = manager.AddComponent<GUIManager>();
 		gui.publicTextures = HudTextures();
 		Font font = new Font();
 		font.name = "21ST_13";
 		gui.publicFonts = new[] { font };
-		Game game = new GameObject("Game").AddComponent<Game>();
 		new GameObject("ScoreManager").AddComponent<ScoreManager>();
 		new GameObject("AchievementManager").AddComponent<AchievementManager>();
 		new GameObject("TesteAchievement").AddComponent<TesteAchievement>();
@@ -24,27 +25,9 @@ public static class GameScene
 		if (p_proto) new GameObject("ProtoGUI").AddComponent<ProtoGUI>();
 		Sounds();
 
-		// the hero, the enemies and the pickup prefab
+		// Rex, then the game camera (follows him in IN_GAME; its collider and kinematic body meet VanKleiss's ForceField),
+		// built before the enemies as the bosses' life bars face Camera.main; EnemyScene gives Game the pickup prefab
 		GameObject rex = HeroScene.Build();
-		game.lifePowerUp = EnemyScene.Build(rex);
-
-		// arena walls: the hero stays in, enemies and fireballs ignore them (Enemy.cs, FireBall.cs)
-		GameObject envGo = new GameObject("Environment");
-		Environment env = envGo.AddComponent<Environment>();
-		env.obstacleLayer = 1 << OBSTACLE_LAYER;
-		env.treesIdle = Scenes.Clip("trees_idle", 6f);
-		AudioSource treesAudio = envGo.AddComponent<AudioSource>();
-		treesAudio.clip = env.treesIdle;
-		treesAudio.loop = true;
-		treesAudio.playOnAwake = false;
-		env.walls = new Collider[] {
-			Wall(envGo, "WallLeft", new Vector3(-19.5f, 3f, 1.5f), new Vector3(1f, 6f, 20f)),
-			Wall(envGo, "WallRight", new Vector3(19.5f, 3f, 1.5f), new Vector3(1f, 6f, 20f)),
-			Wall(envGo, "WallBack", new Vector3(0f, 3f, 11f), new Vector3(40f, 6f, 1f)),
-			Wall(envGo, "WallFront", new Vector3(0f, 3f, -8f), new Vector3(40f, 6f, 1f))
-		};
-
-		// the game camera: follows Rex in IN_GAME; its collider and kinematic body meet VanKleiss's ForceField
 		GameObject camGo = new GameObject("Main Camera");
 		camGo.tag = "MainCamera";
 		Camera mainCam = camGo.AddComponent<Camera>();
@@ -58,14 +41,32 @@ public static class GameScene
 		arena.targetToFollow = rex.transform;
 		camGo.transform.position = rex.transform.position + arena.offSet;
 		camGo.transform.rotation = Quaternion.Euler(arena.rotationOffSet);
-		SphereCollider camCollider = camGo.AddComponent<SphereCollider>();
-		camCollider.radius = 0.5f;
+		camGo.AddComponent<SphereCollider>().radius = 0.5f;
 		Rigidbody camBody = camGo.AddComponent<Rigidbody>();
 		camBody.isKinematic = true;
 		camBody.useGravity = false;
 		game.gameCamera = arena;
+		HeroScene.AttackCameras(rex, mainCam);
+		game.lifePowerUp = EnemyScene.Build(rex);
 
-		// intro: "Take 001" moves two intro cameras (cuts at frames 0 and 270), then cuts back to the game camera
+		// arena walls on the obstacle layer (FollowPath's line of sight) at the sides (spawn points outside) and the back
+		// (DeathTrigger behind); ArenaLimit is the front edge; enemies and fireballs ignore them (Enemy.cs, FireBall.cs)
+		GameObject envGo = new GameObject("Environment");
+		Environment env = envGo.AddComponent<Environment>();
+		env.obstacleLayer = 1 << OBSTACLE_LAYER;
+		env.treesIdle = Scenes.Clip("trees_idle", 6f);
+		AudioSource treesAudio = envGo.AddComponent<AudioSource>();
+		treesAudio.clip = env.treesIdle;
+		treesAudio.loop = true;
+		treesAudio.playOnAwake = false;
+		env.walls = new Collider[] {
+			Wall(envGo, "WallLeft", new Vector3(-19.5f, 3f, 1.5f), new Vector3(1f, 6f, 20f)),
+			Wall(envGo, "WallRight", new Vector3(19.5f, 3f, 1.5f), new Vector3(1f, 6f, 20f)),
+			Wall(envGo, "WallBack", new Vector3(0f, 3f, 11f), new Vector3(40f, 6f, 1f))
+		};
+
+		// intro: "Take 001" (played at 0.8) moves two intro cameras, cut to at clip frames 0 and 270, then back to the game
+		// camera at 480, when the game starts (10 s in); two dialogs, one picked at random
 		GameObject introAnim = new GameObject("IntroAnimation");
 		Animation anim = introAnim.AddComponent<Animation>();
 		AnimationClip take = AnimationClip.Create("Take 001", 8.5f);
@@ -83,7 +84,8 @@ public static class GameScene
 			Dialog(Phrase("intro_wolf_1", 3f, 0f), Phrase("intro_rex_2", 2.5f, 0f))
 		};
 
-		// effects: a flash the intro switches on at 7 s (event "Activate"), simulated ahead, that stops emitting and goes
+		// effects: a flash the intro switches on at 7 s of its clip (event "Activate"), simulated ahead, that stops emitting
+		// and goes
 		GameObject flash = new GameObject("IntroFlash");
 		flash.AddComponent<AutoDeactivate>();
 		flash.transform.position = new Vector3(0f, 1f, 3f);
@@ -101,7 +103,7 @@ public static class GameScene
 		Follower shadow = new GameObject("RexShadow").AddComponent<Follower>();
 		shadow.target = rex.transform;
 		shadow.followX = shadow.followZ = true;
-		shadow.offsetY = 0.05f;
+		shadow.transform.position = new Vector3(0f, 0.05f, 1f);
 		shadow.constrainedX = shadow.constrainedZ = true;
 		shadow.minX = -19f; shadow.maxX = 19f;
 		shadow.minZ = -7.5f; shadow.maxZ = 10.5f;

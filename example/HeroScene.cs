@@ -12,8 +12,8 @@ public static class HeroScene
 
 	public static GameObject Build()
 	{
-		// root: controller, chest-up hurt box (enemy HitBoxes skip controllers; above a pickup's reach, which only the
-		// controller touches, so it heals once), voice
+		// root: controller, chest-up hurt box for the enemies' HitBoxes (they skip controllers; kept above a floor
+		// pickup's reach so only the controller takes it), voice
 		GameObject go = new GameObject("Rex");
 		go.tag = "Player";
 		go.transform.position = new Vector3(0f, 0f, 1f);
@@ -89,12 +89,14 @@ public static class HeroScene
 		evade.referenceAnimation.playAutomatically = false;
 		evade.referenceAnimation.clip = evade.animationClip;
 		evade.referenceTransform = Scenes.Child(reference, "RootMotion").transform;
+		evade.animationClip.SetCurve("RootMotion", typeof(Transform), "localPosition.z", AnimationCurve.Linear(0f, 0f, 1.2f, -4f));
 		HeroTask<HeroHit>(behaviors, "Hit", HeroStates.HIT, Clip(anim, "hit", 0.8f, false), 2.2f);
 		HeroTask<HeroHit>(behaviors, "BigHit", HeroStates.BIG_HIT, Clip(anim, "big_hit", 1.6f, false), 2.2f);
 		HeroTask<HeroDead>(behaviors, "Dead", HeroStates.DEAD, Clip(anim, "death", 2.5f, false), 1f);
 		anim.clip = idle.animationClip;
 
-		// weapons: SWORD from the start, the others from level 1 (see the report: Rex.ChangeWeapon loops otherwise)
+		// weapons: SWORD from the start, the other three from level 1 (RexInput and HeroDead call Rex.ChangeWeapon until
+		// weapon 0, which never comes if HANDS is open and BAZOOKA is not; BARE_HANDS is never gated)
 		GameObject weapons = Scenes.Child(go, "Weapons");
 		int[] availableAt = { 0, 1, 1, 1 };
 		rex.weaponCombos = new WeaponCombo[4];
@@ -162,11 +164,12 @@ public static class HeroScene
 	static Attack[] Melee(int p_w, GameObject p_holder, GameObject p_mesh, GameObject p_model, Animation p_anim, Rex p_rex)
 	{
 		string n = s_weapons[p_w], lower = n.ToLower();
-		//                       length, hit frames, damage: A quick, B heavy (throws), the special clears the ring
+		// length, hit frames (clip time x 60), damage: A quick, B heavy (throws); the special kills any evo and hits the
+		// bosses at their cap (Wolf takes 1/8 up to 0.4, VanKleiss 1/10)
 		float[] length = p_w == 0 ? new[] { 1.1f, 1.4f, 2.6f } : p_w == 1 ? new[] { 0.9f, 1.2f, 2.4f } : new[] { 0.8f, 1.2f, 2.4f };
 		int[] start = p_w == 0 ? new[] { 20, 30, 50 } : p_w == 1 ? new[] { 14, 26, 40 } : new[] { 12, 24, 40 };
 		int[] end = p_w == 0 ? new[] { 36, 50, 120 } : p_w == 1 ? new[] { 26, 42, 110 } : new[] { 22, 40, 110 };
-		float[] damage = p_w == 0 ? new[] { 0.25f, 0.4f, 1f } : p_w == 1 ? new[] { 0.2f, 0.35f, 1f } : new[] { 0.15f, 0.35f, 1f };
+		float[] damage = p_w == 0 ? new[] { 0.3f, 0.45f, 4f } : p_w == 1 ? new[] { 0.25f, 0.4f, 4f } : new[] { 0.2f, 0.4f, 4f };
 		string[] names = { n + "_Attack1", n + "_Attack2", "Special_" + n };
 		GameObject slash = Effect(n + "Slash", 0.5f), spark = Effect(n + "HitSpark", 0.6f), aura = Effect(n + "SpecialAura", 1.5f);
 		AudioClip[] whoosh = Clips(lower + "_whoosh_", 2, 0.4f), impact = Clips(lower + "_impact_", 2, 0.5f);
@@ -228,7 +231,7 @@ public static class HeroScene
 		string[] names = { "Bazooka_Attack1", "Bazooka_Attack2", "Special_Bazooka" };
 		string[] clips = { "bazooka_attack_1", "bazooka_attack_2", "bazooka_special" };
 		float[] length = { 1.2f, 1.6f, 2.8f };
-		float[] damage = { 0.3f, 0.3f, 0.6f };
+		float[] damage = { 0.35f, 0.35f, 2f };
 		int[][] frames = { new[] { 24 }, new[] { 24, 54 }, new[] { 40, 55, 70, 85, 100 } };
 		Attack[] tree = new Attack[3];
 		for (int i = 0; i < 3; i++)

@@ -234,9 +234,7 @@ public class BasePlayer : MonoBehaviour{
 	public void Jump(){
 		inAirDirection.x = movement.x;
 		inAirDirection.z = movement.z;
-		rigidbody.velocity = new Vector3(rigidbody.velocity.x, 
-										 Mathf.Sqrt(2*jumpPower * Mathf.Abs(gravity)),   
-						 				 rigidbody.velocity.z);
+		movement.y = Mathf.Sqrt(2*jumpPower * Mathf.Abs(gravity));
 
 	}
 	

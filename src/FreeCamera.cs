@@ -65,9 +65,10 @@ public class FreeCamera : MonoBehaviour
 	public virtual void Start()
 	{
 		// These fields hide the inherited members and stay null until Start, so position,
-		// rotation, dolly and eulerAngles must not be used before it.
+		// rotation, dolly, eulerAngles and farClip must not be used before it.
 		gameObject = base.gameObject;
 		transform = base.transform;
+		camera = base.camera;
 	}
 	
 	//Metodo que olha para o target com efeito de suavização

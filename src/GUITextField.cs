@@ -88,8 +88,7 @@ public class GUITextField : GUIInteractiveObject
     {
         set 
         {
-            // Keeps the previous value in _lastText. UpdateAutoSize may then read textWidth or
-            // textHeight, which also write _lastText.
+            // Keeps the previous value in _lastText for Draw to compare.
             _lastText = _text ;
             _text = _content.text = value; UpdateAutoSize(); 
         }
@@ -261,7 +260,7 @@ public class GUITextField : GUIInteractiveObject
 
             string keepText = text;
             // Measures each line and keeps the widest. _content.text is borrowed for the
-            // measurement and then restored. Reading this also sets _lastText to the current text.
+            // measurement and then restored.
             string[] lines = keepText.Split('\n');
             
             int numLines = lines.Length;
@@ -273,7 +272,6 @@ public class GUITextField : GUIInteractiveObject
                 maxLength = Mathf.Max(maxLength, Mathf.Max(min, max));
             }
 
-            _lastText = _text;
             _text = _content.text = keepText;
 
             return maxLength;
@@ -302,7 +300,6 @@ public class GUITextField : GUIInteractiveObject
                 totalHeight += style.CalcHeight(_content, width);
             }
 
-            _lastText = _text;
             _text = _content.text = keepText;
             return Mathf.Max(lineHeight, totalHeight);
         }
@@ -362,6 +359,8 @@ public class GUITextField : GUIInteractiveObject
         GL.PushMatrix();
         GL.LoadIdentity();
 
+        // Read before the control runs, since a control that takes a key marks the event used.
+        EventType eventType = Event.current.type;
         switch (_type)
         {
             case TextFieldType.DYNAMIC:
@@ -401,7 +400,7 @@ public class GUITextField : GUIInteractiveObject
 
             // ENTER_PRESS fires only for single-line fields, and only when the text changed during
             // the same key event.
-            if (Event.current.type == EventType.KeyDown && Event.current.keyCode == KeyCode.Return && singleLine)
+            if (eventType == EventType.KeyDown && Event.current.keyCode == KeyCode.Return && singleLine)
             {
                 Dispatch(GUITextEventType.TEXT_FIELD_ENTER_PRESS);
             }

@@ -1,5 +1,6 @@
-// Plain stand-in for the Unity 3.x engine: legacy Animation, its states, clips and events. Nothing is sampled:
-// a state keeps its time and weight, and the clip's events reach the object's scripts as messages.
+// Plain stand-in for the Unity 3.x engine: legacy Animation, its states, clips, events and position curves.
+// A state keeps its time and weight; the clip's events reach the object's scripts as messages, and the
+// strongest playing state's curves set the local positions of the transforms they name.
 using System;
 using System.Collections.Generic;
 
@@ -19,10 +20,43 @@ namespace UnityEngine
 		public Object objectReferenceParameter;
 	}
 
+	public struct Keyframe
+	{
+		public float time, value;
+		public Keyframe(float p_time, float p_value) { time = p_time; value = p_value; }
+	}
+
+	/// <summary>Keys joined by straight lines, held flat before the first and after the last.</summary>
+	public sealed class AnimationCurve
+	{
+		public Keyframe[] keys;
+		public AnimationCurve(params Keyframe[] p_keys) { keys = p_keys; }
+		public static AnimationCurve Linear(float p_timeStart, float p_valueStart, float p_timeEnd, float p_valueEnd)
+		{
+			return new AnimationCurve(new Keyframe(p_timeStart, p_valueStart), new Keyframe(p_timeEnd, p_valueEnd));
+		}
+		public float Evaluate(float p_time)
+		{
+			if (keys.Length == 0) return 0f;
+			if (p_time <= keys[0].time) return keys[0].value;
+			for (int i = 1; i < keys.Length; i++)
+				if (p_time <= keys[i].time)
+					return Mathf.Lerp(keys[i - 1].value, keys[i].value, Mathf.InverseLerp(keys[i - 1].time, keys[i].time, p_time));
+			return keys[keys.Length - 1].value;
+		}
+	}
+
 	public sealed class AnimationClip : Object
 	{
 		internal float m_length;
 		internal readonly List<AnimationEvent> m_events = new List<AnimationEvent>();
+		internal readonly List<KeyValuePair<string, AnimationCurve>> m_curves = new List<KeyValuePair<string, AnimationCurve>>();
+
+		/// <summary>Only Transform's "localPosition.x/y/z" are sampled by the stand-in.</summary>
+		public void SetCurve(string p_relativePath, Type p_type, string p_propertyName, AnimationCurve p_curve)
+		{
+			m_curves.Add(new KeyValuePair<string, AnimationCurve>(p_relativePath + ":" + p_propertyName, p_curve));
+		}
 
 		public float frameRate = 60f;
 		public WrapMode wrapMode = WrapMode.Default;
@@ -73,7 +107,7 @@ namespace UnityEngine
 			set { if (!value) { m_enabled = false; return; } Begin(); if (m_targetWeight <= 0f) FadeTo(1f, 0f); }
 		}
 
-		WrapMode Wrap
+		internal WrapMode Wrap
 		{
 			get
 			{
@@ -239,8 +273,31 @@ namespace UnityEngine
 			// playAutomatically: the default clip starts when the object becomes active, unless a script played something first.
 			if (m_lastFrame != Time.frameCount - 1 && playAutomatically && m_clip != null && m_plays == m_playsAtFrame) Play();
 			m_lastFrame = Time.frameCount;
-			foreach (AnimationState s in m_states.ToArray()) if (s.m_enabled) s.Advance(p_deltaTime);
+			AnimationState top = null;
+			foreach (AnimationState s in m_states.ToArray())
+			{
+				if (!s.m_enabled) continue;
+				s.Advance(p_deltaTime);
+				if (top == null || s.m_weight > top.m_weight) top = s;
+			}
 			m_playsAtFrame = m_plays;
+			if (top != null) Sample(top);
+		}
+
+		void Sample(AnimationState p_state)
+		{
+			float len = p_state.length, t = p_state.time;
+			if (len > 0f) t = t >= len && p_state.Wrap != WrapMode.Loop && p_state.Wrap != WrapMode.PingPong ? len : Mathf.Repeat(t, len);
+			foreach (var c in p_state.m_clip.m_curves)
+			{
+				string[] parts = c.Key.Split(':');
+				Transform target = parts[0].Length == 0 ? transform : transform.Find(parts[0]);
+				if (target == null) continue;
+				Vector3 p = target.localPosition;
+				int axis = parts[1].EndsWith("x") ? 0 : parts[1].EndsWith("y") ? 1 : 2;
+				p[axis] = c.Value.Evaluate(t);
+				target.localPosition = p;
+			}
 		}
 
 		/// <summary>An animation event: a message to this object's scripts, with the parameter the receiving method takes.</summary>

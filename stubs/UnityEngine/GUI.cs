@@ -183,7 +183,6 @@ namespace UnityEngine
 		static GUISkin s_builtinSkin, s_skin;
 		// Control ids are handed out in call order, afresh each event; the hot control holds the mouse, the keyboard control the typing.
 		internal static int s_nextId, s_hotControl, s_keyboardControl;
-		internal static bool s_focusTaken;
 
 		public static Color color { get; set; } = Color.white;
 		public static Color contentColor { get; set; } = Color.white;
@@ -235,7 +234,7 @@ namespace UnityEngine
 			if (Current().type == EventType.Repaint) p_style.DrawControl(p_position, p_text, null);
 		}
 
-		/// <summary>True on the mouse-up inside the rect that ends a left press begun inside it.</summary>
+		/// <summary>True on the mouse-up inside the rect that ends a press begun inside it.</summary>
 		public static bool Button(Rect p_position, string p_text)
 		{
 			Event e = Current();
@@ -243,7 +242,7 @@ namespace UnityEngine
 			switch (e.type)
 			{
 				case EventType.MouseDown:
-					if (e.button == 0 && p_position.Contains(Mouse(e))) { s_hotControl = id; e.Use(); }
+					if (p_position.Contains(Mouse(e))) { s_hotControl = id; e.Use(); }
 					break;
 				case EventType.MouseDrag:
 					if (s_hotControl == id) e.Use();
@@ -260,33 +259,38 @@ namespace UnityEngine
 			return false;
 		}
 
+		/// <summary>This overload edits as a single line in Unity 3 (Return adds no line), and so here.</summary>
 		public static string TextArea(Rect p_position, string p_text, int p_maxLength, GUIStyle p_style)
 		{
-			return TextField(p_position, p_text, p_maxLength, p_style, true, '\0');
+			string text = p_text ?? "";
+			if (p_maxLength >= 0 && text.Length > p_maxLength) text = text.Substring(0, p_maxLength);
+			TextField(p_position, ref text, text, p_maxLength, p_style, false);
+			return text;
 		}
 
+		/// <summary>Shows p_maskChar for each character; returns the edited password, or p_password itself when unchanged.</summary>
 		public static string PasswordField(Rect p_position, string p_password, char p_maskChar, int p_maxLength, GUIStyle p_style)
 		{
-			return TextField(p_position, p_password, p_maxLength, p_style, false, p_maskChar);
+			string text = p_password ?? "";
+			if (p_maxLength >= 0 && text.Length > p_maxLength) text = text.Substring(0, p_maxLength);
+			return TextField(p_position, ref text, new string(p_maskChar, text.Length), p_maxLength, p_style, false) ? text : p_password;
 		}
 
 		/// <summary>
-		/// A text field: a left click inside gives it keyboard focus; while focused each KeyDown edits the text at its end
-		/// (Backspace erases, Return adds a line only when multi-line, Tab is left alone) and is used. A maxLength of 0 or
-		/// more cuts the text, as Unity does.
+		/// A text field as Unity 3 runs it, with the cursor kept at the end: a click inside gives it the keyboard; while
+		/// it has it, Backspace erases, a printable character (or Return when multi-line) is added up to p_maxLength (0 or
+		/// more limits), and the KeyDown is used; Tab, and Return when single-line, are left unused. True when edited.
 		/// </summary>
-		static string TextField(Rect p_position, string p_text, int p_maxLength, GUIStyle p_style, bool p_multiline, char p_mask)
+		static bool TextField(Rect p_position, ref string p_text, string p_shown, int p_maxLength, GUIStyle p_style, bool p_multiline)
 		{
 			Event e = Current();
 			int id = ++s_nextId;
-			string text = p_text ?? "";
-			if (p_maxLength >= 0 && text.Length > p_maxLength) text = text.Substring(0, p_maxLength);
+			bool changed = false;
 			switch (e.type)
 			{
 				case EventType.MouseDown:
-					if (e.button != 0 || !p_position.Contains(Mouse(e))) break;
+					if (!p_position.Contains(Mouse(e))) break;
 					s_hotControl = s_keyboardControl = id;
-					s_focusTaken = true;
 					e.Use();
 					break;
 				case EventType.MouseDrag:
@@ -296,20 +300,25 @@ namespace UnityEngine
 					if (s_hotControl == id) { s_hotControl = 0; e.Use(); }
 					break;
 				case EventType.KeyDown:
-					if (s_keyboardControl != id || e.keyCode == KeyCode.Tab || e.character == '\t') break;
+					if (s_keyboardControl != id) break;
 					char c = e.character == '\r' ? '\n' : e.character;
-					if (e.keyCode == KeyCode.Backspace) { if (text.Length > 0) text = text.Substring(0, text.Length - 1); }
-					else if ((c == '\n' && p_multiline) || (c >= ' ' && c != (char)127))
+					if (e.keyCode == KeyCode.Backspace || e.keyCode == KeyCode.Delete || (e.keyCode >= KeyCode.UpArrow && e.keyCode <= KeyCode.LeftArrow))
 					{
-						if (p_maxLength < 0 || text.Length < p_maxLength) text += c;
+						if (e.keyCode == KeyCode.Backspace && p_text.Length > 0) p_text = p_text.Substring(0, p_text.Length - 1);
+						changed = true;
 					}
+					else if (e.keyCode == KeyCode.Tab || c == '\t' || (c == '\n' && !p_multiline)) break;
+					else if (c == '\n' || (c >= ' ' && c != (char)127)) { p_text += c; changed = true; }
+					else if (c == '\0') e.Use();
+					if (!changed) break;
+					if (p_maxLength >= 0 && p_text.Length > p_maxLength) p_text = p_text.Substring(0, p_maxLength);
 					e.Use();
 					break;
 				case EventType.Repaint:
-					p_style.DrawControl(p_position, p_mask == '\0' ? text : new string(p_mask, text.Length), null);
+					p_style.DrawControl(p_position, p_shown, null);
 					break;
 			}
-			return text;
+			return changed;
 		}
 	}
 
@@ -457,15 +466,14 @@ namespace UnityEngine
 				{
 					Event.current = e;
 					GUI.BeginEvent();
-					GUI.s_focusTaken = false;
 					s_drawing = e.type == EventType.Repaint ? new List<Item>() : null;
 					try { p_onGUI(); }
 					finally
 					{
 						if (s_drawing != null) lastFrame = s_drawing;
 						s_drawing = null;
-						// A left press that no text field took takes the keyboard focus away; a release frees the mouse.
-						if (e.m_rawType == EventType.MouseDown && e.button == 0 && !GUI.s_focusTaken) GUI.s_keyboardControl = 0;
+						// A press on no control takes the keyboard focus away; a release frees the mouse.
+						if (e.m_rawType == EventType.MouseDown && e.type != EventType.Used) GUI.s_keyboardControl = 0;
 						if (e.m_rawType == EventType.MouseUp) GUI.s_hotControl = 0;
 					}
 				}

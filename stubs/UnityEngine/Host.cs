@@ -495,10 +495,10 @@ namespace UnityEngine
 			{
 				GameObject root = CloneHierarchy(source, null, map, sources);
 				root.name = source.name + "(Clone)";
-				root.transform.localPosition = p_position ?? source.transform.position;
-				root.transform.localRotation = p_rotation ?? source.transform.rotation;
 				Func<object, object> remap = o => { object c; return map.TryGetValue(o, out c) ? c : o; };
 				foreach (Component c in sources) ((Component)map[c]).CopyFrom(c, remap);
+				root.transform.localPosition = p_position ?? source.transform.position;
+				root.transform.localRotation = p_rotation ?? source.transform.rotation;
 			}
 			finally
 			{

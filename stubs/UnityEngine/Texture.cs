@@ -1,5 +1,6 @@
 // Part of the plain stand-in for the Unity 3.x engine: textures (pixels kept in a Color[]), materials and fonts; nothing reaches a GPU.
 using System;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -10,6 +11,8 @@ namespace UnityEngine
 	public class Texture : Object
 	{
 		internal int m_width, m_height;
+		// Where the pixels came from when they are a block copied from another texture, e.g. "points[62,0]".
+		internal string m_source;
 
 		public Texture() { name = ""; }
 
@@ -17,13 +20,18 @@ namespace UnityEngine
 		public virtual int height { get { return m_height; } }
 		public TextureWrapMode wrapMode { get; set; }
 
-		/// <summary>What the draw list calls it: its name, or its size when it has none.</summary>
-		internal string Label() { return string.IsNullOrEmpty(name) ? "(unnamed " + m_width + "x" + m_height + ")" : name; }
+		/// <summary>What the draw list calls it: its name, else the texture block its pixels were copied from, else its size.</summary>
+		internal string Label()
+		{
+			if (!string.IsNullOrEmpty(name)) return name;
+			return m_source ?? "(unnamed " + m_width + "x" + m_height + ")";
+		}
 	}
 
 	/// <summary>Pixels are rows from the bottom up, as Unity's GetPixels gives them; a new texture is clear.</summary>
 	public class Texture2D : Texture
 	{
+		static readonly ConditionalWeakTable<Color[], string> s_blockSources = new ConditionalWeakTable<Color[], string>();
 		readonly Color[] m_pixels;
 		readonly TextureFormat m_format;
 
@@ -41,6 +49,7 @@ namespace UnityEngine
 		{
 			if (p_x < 0 || p_y < 0 || p_x >= m_width || p_y >= m_height) return;
 			m_pixels[p_y * m_width + p_x] = p_color;
+			m_source = null;
 		}
 
 		public Color[] GetPixels(int p_x, int p_y, int p_blockWidth, int p_blockHeight)
@@ -50,6 +59,7 @@ namespace UnityEngine
 			Color[] block = new Color[p_blockWidth * p_blockHeight];
 			for (int y = 0; y < p_blockHeight; y++)
 				Array.Copy(m_pixels, (p_y + y) * m_width + p_x, block, y * p_blockWidth, p_blockWidth);
+			s_blockSources.AddOrUpdate(block, Label() + "[" + p_x + "," + p_y + "]");
 			return block;
 		}
 
@@ -58,6 +68,8 @@ namespace UnityEngine
 			if (p_colors == null) throw new ArgumentNullException("colors");
 			if (p_colors.Length != m_pixels.Length) throw new ArgumentException("SetPixels: array size " + p_colors.Length + " is not " + m_width + "x" + m_height);
 			Array.Copy(p_colors, m_pixels, m_pixels.Length);
+			string source;
+			m_source = s_blockSources.TryGetValue(p_colors, out source) ? source : null;
 		}
 
 		/// <summary>Uploads to the graphics card in Unity; the stand-in has none, so the pixels already are the texture.</summary>
