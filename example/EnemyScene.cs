@@ -7,7 +7,7 @@ public static class EnemyScene
 {
 	/// <summary>The NavAreas' layer (ActionPlayer.navAreasLayer casts down onto it).</summary>
 	public const int NAV_LAYER = 9;
-	const float NAV_Z0 = -9f, NAV_Z1 = 19f;
+	const float NAV_Z0 = -7.5f, NAV_Z1 = 10.5f;
 
 	// clip lengths in seconds; these loop, the others hold their last frame (the tasks wait for normalizedTime 1)
 	static readonly Dictionary<string, float> s_lengths = new Dictionary<string, float> {
@@ -69,7 +69,7 @@ public static class EnemyScene
 		runner.firstBehavior = "Climb";
 		Hunter(1f, Melee("Slash", "slash", 0.06f, 1.6f, 20, 30, 3f, false));
 		Reactions(true);
-		Task<Climb>("Climb", "climb", 1f);
+		Motion(Task<Climb>("Climb", "climb", 1f), Curve(0f, 0f, 1f, 1.8f, 1.6f, 0f), Curve(0f, 0f, 0.6f, 0f, 1.6f, 3.5f));
 		RunAround around = Task<RunAround>("RunAround", "run", 1.2f);
 		Task<Rest>("Rest", "rest", 1f);
 		GameObject escapes = Scenes.Child(Go(runner), "MovesRef");
@@ -109,13 +109,13 @@ public static class EnemyScene
 		// the Wolf: waits hidden by its portal at the front edge, enters, fights, runs back to it and leaves (drifting into
 		// the edge, not into the drop)
 		Wolf wolf = Body<Wolf>("Wolf", EnemyType.TYPE_4, 5f, 1f, ragdoll, false);
-		Boss(p_rex, "wolf", new Vector3(-6f, 0f, -6f), 180f);
+		Motion(Boss(p_rex, "wolf", new Vector3(-6f, 0f, -6f), 180f), Curve(0f, 0f, 0.8f, 0f, 1.3f, 2f, 1.8f, 0f), Curve(0f, 0f, 0.8f, 0f, 1.8f, 5f));
 		EnemyAttack bite = Melee("Bite", "bite", 0.12f, 2.2f, 20, 30, 1.2f, false);
 		bite.shakes = new[] { new CameraShake { frame = 22, times = 4, amount = 0.2f, position = 0.1f } };
 		bite.nextAttack = Melee("Claw", "claw", 0.1f, 2.4f, 24, 36, 1.5f, true);
 		Hunter(0.8f, bite, (EnemyAttack)bite.nextAttack);
 		Reactions(false);
-		Task<LeaveArena>("LeaveArena", "leave", 1f);
+		Motion(Task<LeaveArena>("LeaveArena", "leave", 1f), null, Curve(0f, 0f, 0.5f, 0f, 1.2f, 1.5f));
 		wolf.wolfRenderer = wolf.model.renderer;
 		wolf.lifeBar = LifeBar(wolf, view);
 		wolf.trails = new[] { Scenes.Child(wolf.model, "ClawL").AddComponent<Trail>(), Scenes.Child(wolf.model, "ClawR").AddComponent<Trail>() };
@@ -139,11 +139,11 @@ public static class EnemyScene
 		treeWall.transform.position = new Vector3(0f, -3f, 10f);
 		treeWall.AddComponent<BoxCollider>().size = new Vector3(38f, 3f, 0.5f);
 		VanKleiss van = Body<VanKleiss>("VanKleiss", EnemyType.TYPE_4, 4.5f, 1f, ragdoll, true);
-		Boss(p_rex, "vankleiss", new Vector3(4f, 0f, 8.5f), 0f);
+		Motion(Boss(p_rex, "vankleiss", new Vector3(4f, 0f, 8.5f), 180f), Curve(0f, 0f, 0.8f, 1f, 1.6f, -3f), Curve(0f, 0f, 0.8f, 1f, 1.6f, 5f));
 		EnemyAttack vanSlash = Melee("Slash", "slash", 0.15f, 2.4f, 20, 30, 1.2f, false);
 		vanSlash.nextAttack = Melee("Spin", "spin", 0.2f, 2.4f, 30, 60, 2.5f, true);
 		Hunter(0.8f, vanSlash, Ranged("SeedThrow", "throw", seed, 9f, 40, 1.5f, new Vector3(0f, 0f, 5f), 0.1f));
-		Task<VanKleissLeave>("LeaveArena", "leave", 1f);
+		Motion(Task<VanKleissLeave>("LeaveArena", "leave", 1f), Curve(0f, 0f, 1.2f, 3f), Curve(0f, 0f, 1.2f, -3.5f));
 		van.mainTree = mainTree.transform;
 		van.trees = trees;
 		van.treeWall = treeWall.GetComponent<Collider>();
@@ -254,18 +254,20 @@ public static class EnemyScene
 		voice.volume = 0.5f;
 	}
 
-	/// <summary>Boss parts: Wait (looking at Rex), EnterArena with its lines, RunAway to its exit point.</summary>
-	static void Boss(GameObject p_rex, string p_voice, Vector3 p_exit, float p_exitYaw)
+	/// <summary>Boss parts: Wait (looking at Rex), EnterArena with its lines (returned), RunAway to its exit point.</summary>
+	static EnterArena Boss(GameObject p_rex, string p_voice, Vector3 p_exit, float p_exitYaw)
 	{
 		if (s_enemy is VanKleiss) Task<VanKleissWait>("Wait", "idle", 1f);
 		else Task<Wait>("Wait", "idle", 1f).target = p_rex.transform;
-		Voice(Task<EnterArena>("EnterArena", "enter", 1f)).enterMessages = new[] { Scenes.Clip(p_voice + "_enter_1", 2f), Scenes.Clip(p_voice + "_enter_2", 2.5f) };
+		EnterArena enter = Voice(Task<EnterArena>("EnterArena", "enter", 1f));
+		enter.enterMessages = new[] { Scenes.Clip(p_voice + "_enter_1", 2f), Scenes.Clip(p_voice + "_enter_2", 2.5f) };
 		s_enemy.firstBehavior = "Wait";
 		RunAway away = Voice(Task<RunAway>("RunAway", "run", 1.2f));
 		away.goAwayAudio = Scenes.Clip(p_voice + "_go_away", 2f);
 		GameObject exit = new GameObject(s_enemy.name + "Exit");
 		Place(exit, p_exit, p_exitYaw);
 		away.target = exit.transform;
+		return enter;
 	}
 
 	/// <summary>A tree: hidden in the ground (Wait) until VanKleiss comes, rises, attacks near and far (p_delay apart, so the
@@ -312,6 +314,27 @@ public static class EnemyScene
 	static GameObject Go(Enemy p_enemy) { return ((Component)p_enemy).gameObject; }
 
 	static Behavior Find(string p_task) { return s_behaviors.transform.Find(p_task).GetComponent<Behavior>(); }
+
+	/// <summary>Root motion: the clip moves a "RootMotion" point of the task's own reference Animation up (p_y, may be null)
+	/// and forward (p_z); Task moves the enemy by it. The curves end flat before the clip does, so the enemy stops.</summary>
+	static void Motion(Task p_task, AnimationCurve p_y, AnimationCurve p_z)
+	{
+		GameObject reference = Scenes.Child(p_task.gameObject, "Reference");
+		p_task.referenceAnimation = reference.AddComponent<Animation>();
+		p_task.referenceAnimation.playAutomatically = false;
+		p_task.referenceAnimation.clip = p_task.animationClip;
+		p_task.referenceTransform = Scenes.Child(reference, "RootMotion").transform;
+		if (p_y != null) p_task.animationClip.SetCurve("RootMotion", typeof(Transform), "localPosition.y", p_y);
+		p_task.animationClip.SetCurve("RootMotion", typeof(Transform), "localPosition.z", p_z);
+	}
+
+	/// <summary>A curve from (time, value) pairs.</summary>
+	static AnimationCurve Curve(params float[] p_keys)
+	{
+		Keyframe[] keys = new Keyframe[p_keys.Length / 2];
+		for (int i = 0; i < keys.Length; i++) keys[i] = new Keyframe(p_keys[2 * i], p_keys[2 * i + 1]);
+		return new AnimationCurve(keys);
+	}
 
 	static T When<T>(Behavior p_on, Behavior p_then) where T : Condition
 	{

@@ -97,7 +97,8 @@ public class Rex : Hero
         behaviorTable[HeroStates.IDLE] = weaponCombos[weaponIndex].idleBehavior;
         behaviorTable[HeroStates.RUN] = weaponCombos[weaponIndex].runBehavior;
 
-        ChangeState(HeroStates.IDLE);
+        // HeroDead cycles back to weapon 0 while dead: the hero stays dead.
+        if (state != HeroStates.DEAD) ChangeState(HeroStates.IDLE);
 
         GUIManager.screenGame.SetWeapon(weaponIndex);
     }

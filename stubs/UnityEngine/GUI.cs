@@ -264,7 +264,7 @@ namespace UnityEngine
 		{
 			string text = p_text ?? "";
 			if (p_maxLength >= 0 && text.Length > p_maxLength) text = text.Substring(0, p_maxLength);
-			TextField(p_position, ref text, text, p_maxLength, p_style, false);
+			TextField(p_position, ref text, text, p_maxLength, p_style);
 			return text;
 		}
 
@@ -273,15 +273,15 @@ namespace UnityEngine
 		{
 			string text = p_password ?? "";
 			if (p_maxLength >= 0 && text.Length > p_maxLength) text = text.Substring(0, p_maxLength);
-			return TextField(p_position, ref text, new string(p_maskChar, text.Length), p_maxLength, p_style, false) ? text : p_password;
+			return TextField(p_position, ref text, new string(p_maskChar, text.Length), p_maxLength, p_style) ? text : p_password;
 		}
 
 		/// <summary>
-		/// A text field as Unity 3 runs it, with the cursor kept at the end: a click inside gives it the keyboard; while
-		/// it has it, Backspace erases, a printable character (or Return when multi-line) is added up to p_maxLength (0 or
-		/// more limits), and the KeyDown is used; Tab, and Return when single-line, are left unused. True when edited.
+		/// A single-line text field as Unity 3 runs it, with the cursor kept at the end: a click inside gives it the
+		/// keyboard; while it has it, Backspace erases, a printable character is added up to p_maxLength (0 or more
+		/// limits) and the KeyDown is used; Tab and Return are left unused. True when edited.
 		/// </summary>
-		static bool TextField(Rect p_position, ref string p_text, string p_shown, int p_maxLength, GUIStyle p_style, bool p_multiline)
+		static bool TextField(Rect p_position, ref string p_text, string p_shown, int p_maxLength, GUIStyle p_style)
 		{
 			Event e = Current();
 			int id = ++s_nextId;
@@ -301,14 +301,14 @@ namespace UnityEngine
 					break;
 				case EventType.KeyDown:
 					if (s_keyboardControl != id) break;
-					char c = e.character == '\r' ? '\n' : e.character;
+					char c = e.character;
 					if (e.keyCode == KeyCode.Backspace || e.keyCode == KeyCode.Delete || (e.keyCode >= KeyCode.UpArrow && e.keyCode <= KeyCode.LeftArrow))
 					{
 						if (e.keyCode == KeyCode.Backspace && p_text.Length > 0) p_text = p_text.Substring(0, p_text.Length - 1);
 						changed = true;
 					}
-					else if (e.keyCode == KeyCode.Tab || c == '\t' || (c == '\n' && !p_multiline)) break;
-					else if (c == '\n' || (c >= ' ' && c != (char)127)) { p_text += c; changed = true; }
+					else if (e.keyCode == KeyCode.Tab || c == '\t' || c == '\n' || c == '\r') break;
+					else if (c >= ' ' && c != (char)127) { p_text += c; changed = true; }
 					else if (c == '\0') e.Use();
 					if (!changed) break;
 					if (p_maxLength >= 0 && p_text.Length > p_maxLength) p_text = p_text.Substring(0, p_maxLength);

@@ -38,9 +38,11 @@ namespace UnityEngine
 		static bool Down(string p_n) { return s_now.Contains(p_n) && !s_before.Contains(p_n); }
 		static bool Up(string p_n) { return !s_now.Contains(p_n) && s_before.Contains(p_n); }
 
-		public static bool GetKey(KeyCode p_key) { return Held(p_key.ToString()); }
-		public static bool GetKeyDown(KeyCode p_key) { return Down(p_key.ToString()); }
-		public static bool GetKeyUp(KeyCode p_key) { return Up(p_key.ToString()); }
+		/// <summary>The mouse buttons are keys too (KeyCode.Mouse0 ...).</summary>
+		static string Key(KeyCode p_key) { return p_key >= KeyCode.Mouse0 ? "mouse:" + (p_key - KeyCode.Mouse0) : p_key.ToString(); }
+		public static bool GetKey(KeyCode p_key) { return Held(Key(p_key)); }
+		public static bool GetKeyDown(KeyCode p_key) { return Down(Key(p_key)); }
+		public static bool GetKeyUp(KeyCode p_key) { return Up(Key(p_key)); }
 		public static bool anyKeyDown { get { foreach (string k in s_now) if (!s_before.Contains(k)) return true; return false; } }
 
 		public static bool GetButton(string p_button) { return Held("button:" + p_button); }
