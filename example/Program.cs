@@ -58,6 +58,19 @@ public static class Program
 				Host.SetMouseButton(0, false);
 				Host.Step();
 				break;
+			case "drag":
+				Host.SetMouse(Number(w[1]), Number(w[2]));
+				Host.Step();
+				Host.SetKey(KeyCode.LeftAlt, true);
+				Host.SetMouseButton(0, true);
+				Host.Step();
+				Host.SetMouse(Number(w[3]), Number(w[4]));
+				Host.Step();
+				Host.Step();
+				Host.SetMouseButton(0, false);
+				Host.SetKey(KeyCode.LeftAlt, false);
+				Host.Step();
+				break;
 			case "screen":
 				return string.Join("\n", ScreenRecord.lastFrame.ConvertAll(i => "  " + i));
 			case "state":

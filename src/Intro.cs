@@ -55,7 +55,6 @@ public class Intro : MonoBehaviour {
 			AudioClip p_clip = dialogs[dialogIndex].phrases[i].audio;
 			if(i==0){
 				audio.PlayOneShot(dialogs[dialogIndex].phrases[i].audio);
-				delay+=dialogs[dialogIndex].phrases[i].audio.length;
 			}else{
 				// A zero timeToNext means wait for the previous clip's full length; e.g. clips of
 				// 3 s and 2 s with zero gaps play at 0 and 3 s.

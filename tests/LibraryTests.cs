@@ -162,8 +162,8 @@ public class LibraryTests
 		heard.Clear();
 		Host.Type("\n");
 		Host.Step();
-		Console.WriteLine("TEXT[" + field.text.Replace("\n","\\n") + "] " + string.Join(";", ScreenRecord.lastFrame));
-		Assert.Equal(new[] { GUITextEventType.TEXT_FIELD_CHANGE, GUITextEventType.TEXT_FIELD_ENTER_PRESS }, heard);
+		Assert.Equal(new[] { GUITextEventType.TEXT_FIELD_ENTER_PRESS }, heard);
+		Assert.Equal("a", field.text);
 	}
 
 	[Fact]

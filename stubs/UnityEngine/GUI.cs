@@ -259,12 +259,12 @@ namespace UnityEngine
 			return false;
 		}
 
-		/// <summary>This overload edits as a single line in Unity 3 (Return adds no line), and so here.</summary>
+		/// <summary>A multi-line text area: Return adds a line.</summary>
 		public static string TextArea(Rect p_position, string p_text, int p_maxLength, GUIStyle p_style)
 		{
 			string text = p_text ?? "";
-			if (p_maxLength >= 0 && text.Length > p_maxLength) text = text.Substring(0, p_maxLength);
-			TextField(p_position, ref text, text, p_maxLength, p_style);
+			if (p_maxLength > 0 && text.Length > p_maxLength) text = text.Substring(0, p_maxLength);
+			TextField(p_position, ref text, text, p_maxLength, p_style, true);
 			return text;
 		}
 
@@ -272,16 +272,16 @@ namespace UnityEngine
 		public static string PasswordField(Rect p_position, string p_password, char p_maskChar, int p_maxLength, GUIStyle p_style)
 		{
 			string text = p_password ?? "";
-			if (p_maxLength >= 0 && text.Length > p_maxLength) text = text.Substring(0, p_maxLength);
-			return TextField(p_position, ref text, new string(p_maskChar, text.Length), p_maxLength, p_style) ? text : p_password;
+			if (p_maxLength > 0 && text.Length > p_maxLength) text = text.Substring(0, p_maxLength);
+			return TextField(p_position, ref text, new string(p_maskChar, text.Length), p_maxLength, p_style, false) ? text : p_password;
 		}
 
 		/// <summary>
-		/// A single-line text field as Unity 3 runs it, with the cursor kept at the end: a click inside gives it the
-		/// keyboard; while it has it, Backspace erases, a printable character is added up to p_maxLength (0 or more
-		/// limits) and the KeyDown is used; Tab and Return are left unused. True when edited.
+		/// A text field with the cursor kept at the end: a click inside gives it the keyboard; while it has it,
+		/// Backspace erases, a printable character (and Return, when multi-line) is added up to p_maxLength (when
+		/// above 0) and the KeyDown is used; Tab is left unused. True when edited.
 		/// </summary>
-		static bool TextField(Rect p_position, ref string p_text, string p_shown, int p_maxLength, GUIStyle p_style)
+		static bool TextField(Rect p_position, ref string p_text, string p_shown, int p_maxLength, GUIStyle p_style, bool p_multiline)
 		{
 			Event e = Current();
 			int id = ++s_nextId;
@@ -307,11 +307,12 @@ namespace UnityEngine
 						if (e.keyCode == KeyCode.Backspace && p_text.Length > 0) p_text = p_text.Substring(0, p_text.Length - 1);
 						changed = true;
 					}
+					else if (p_multiline && (c == '\n' || c == '\r')) { p_text += '\n'; changed = true; }
 					else if (e.keyCode == KeyCode.Tab || c == '\t' || c == '\n' || c == '\r') break;
 					else if (c >= ' ' && c != (char)127) { p_text += c; changed = true; }
 					else if (c == '\0') e.Use();
 					if (!changed) break;
-					if (p_maxLength >= 0 && p_text.Length > p_maxLength) p_text = p_text.Substring(0, p_maxLength);
+					if (p_maxLength > 0 && p_text.Length > p_maxLength) p_text = p_text.Substring(0, p_maxLength);
 					e.Use();
 					break;
 				case EventType.Repaint:

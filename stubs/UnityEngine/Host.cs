@@ -535,7 +535,7 @@ namespace UnityEngine
 		#endregion
 
 		#region input
-		public static void SetKey(KeyCode p_key, bool p_down) { Input.Set(p_key.ToString(), p_down); }
+		public static void SetKey(KeyCode p_key, bool p_down) { Input.Set(Input.Key(p_key), p_down); }
 		public static void SetButton(string p_button, bool p_down) { Input.Set("button:" + p_button, p_down); }
 		public static void SetAxis(string p_axis, float p_value) { Input.s_axes[p_axis] = p_value; }
 		/// <summary>Moves the mouse to GUI pixels from the top left.</summary>

@@ -39,7 +39,7 @@ namespace UnityEngine
 		static bool Up(string p_n) { return !s_now.Contains(p_n) && s_before.Contains(p_n); }
 
 		/// <summary>The mouse buttons are keys too (KeyCode.Mouse0 ...).</summary>
-		static string Key(KeyCode p_key) { return p_key >= KeyCode.Mouse0 ? "mouse:" + (p_key - KeyCode.Mouse0) : p_key.ToString(); }
+		internal static string Key(KeyCode p_key) { return p_key >= KeyCode.Mouse0 ? "mouse:" + (p_key - KeyCode.Mouse0) : p_key.ToString(); }
 		public static bool GetKey(KeyCode p_key) { return Held(Key(p_key)); }
 		public static bool GetKeyDown(KeyCode p_key) { return Down(Key(p_key)); }
 		public static bool GetKeyUp(KeyCode p_key) { return Up(Key(p_key)); }
