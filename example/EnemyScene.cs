@@ -54,8 +54,8 @@ public static class EnemyScene
 
 		// the four enemy types: grunt (melee combo), thrower (bombs), runner (climbs in, hits and runs), seeder (seeds)
 		Enemy grunt = Body<Enemy>("Grunt", EnemyType.TYPE_1, 4f, 1f, ragdoll, true);
-		EnemyAttack punch = Melee("Punch", "punch", 0.08f, 1.8f, 24, 34, 2.5f, false);
-		punch.nextAttack = Melee("Kick", "kick", 0.1f, 1.8f, 28, 40, 2.5f, true);
+		EnemyAttack punch = Melee("Punch", "punch", 0.08f, 1.8f, 24, 34, 3f, false);
+		punch.nextAttack = Melee("Kick", "kick", 0.1f, 1.8f, 28, 40, 3f, true);
 		Hunter(0.8f, punch, (EnemyAttack)punch.nextAttack);
 		Reactions(true);
 		Host.Asset(Go(grunt));
@@ -104,7 +104,7 @@ public static class EnemyScene
 			manager.evosPortals[i] = Portal(point, Vector3.up);
 		}
 		manager.levels = new[] { Level(6, 3), Level(10, 3, 1), Level(12, 2, 1, 2), Level(15, 2, 2, 1, 1), Level(99999, 3, 2, 2, 1) };
-		manager.enemiesToKillPerRound = 10;
+		manager.enemiesToKillPerRound = 6;
 
 		// the Wolf: waits hidden by its portal at the front edge, enters, fights, runs back to it and leaves (drifting into
 		// the edge, not into the drop)
