@@ -5,8 +5,8 @@ using UnityEngine;
 
 public static class EnemyScene
 {
-	/// <summary>The NavAreas' layer (ActionPlayer.navAreasLayer casts down onto it).</summary>
-	public const int NAV_LAYER = 9;
+	/// <summary>The NavAreas' layer (ActionPlayer.navAreasLayer casts down onto it; Rex's mask is set by HeroScene).</summary>
+	const int NAV_LAYER = HeroScene.NAV_LAYER;
 	const float NAV_Z0 = -7.5f, NAV_Z1 = 10.5f;
 
 	// clip lengths in seconds; these loop, the others hold their last frame (the tasks wait for normalizedTime 1)
@@ -30,8 +30,6 @@ public static class EnemyScene
 		left.connections.Add(middle);
 		middle.connections.AddRange(new[] { left, right });
 		right.connections.Add(middle);
-		Hero hero = p_rex.GetComponent<Hero>();
-		if (hero != null) hero.navAreasLayer = 1 << NAV_LAYER;
 
 		// effects and projectiles
 		s_hitEffect = Effect("EnemyHitSpark", 0.15f, 1f);
@@ -106,8 +104,8 @@ public static class EnemyScene
 		manager.levels = new[] { Level(6, 3), Level(10, 3, 1), Level(12, 2, 1, 2), Level(15, 2, 2, 1, 1), Level(99999, 3, 2, 2, 1) };
 		manager.enemiesToKillPerRound = 6;
 
-		// the Wolf: waits hidden by its portal at the front edge, enters, fights, runs back to it and leaves (drifting into
-		// the edge, not into the drop)
+		// the Wolf: waits hidden by its portal at the front edge, leaps in, fights, runs back to it and hops out against the
+		// edge (not into the drop)
 		Wolf wolf = Body<Wolf>("Wolf", EnemyType.TYPE_4, 5f, 1f, ragdoll, false);
 		Motion(Boss(p_rex, "wolf", new Vector3(-6f, 0f, -6f), 180f), Curve(0f, 0f, 0.8f, 0f, 1.3f, 2f, 1.8f, 0f), Curve(0f, 0f, 0.8f, 0f, 1.8f, 5f));
 		EnemyAttack bite = Melee("Bite", "bite", 0.12f, 2.2f, 20, 30, 1.2f, false);

@@ -57,6 +57,7 @@ public static class Program
 				Host.Step();
 				Host.SetMouseButton(0, false);
 				Host.Step();
+				Host.Step();
 				break;
 			case "drag":
 				Host.SetMouse(Number(w[1]), Number(w[2]));

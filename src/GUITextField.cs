@@ -359,6 +359,8 @@ public class GUITextField : GUIInteractiveObject
         GL.PushMatrix();
         GL.LoadIdentity();
 
+        // Read before the control runs, since a control that takes a key marks the event used.
+        EventType eventType = Event.current.type;
         switch (_type)
         {
             case TextFieldType.DYNAMIC:
@@ -396,14 +398,14 @@ public class GUITextField : GUIInteractiveObject
                 return;
             }
 
-            _lastText = text;
-        }
+            // ENTER_PRESS fires only for single-line fields, and only when the text changed during
+            // the same key event.
+            if (eventType == EventType.KeyDown && Event.current.keyCode == KeyCode.Return && singleLine)
+            {
+                Dispatch(GUITextEventType.TEXT_FIELD_ENTER_PRESS);
+            }
 
-        // ENTER_PRESS fires for single-line fields on a Return key event, which edits nothing and
-        // is left unused.
-        if (Event.current.type == EventType.KeyDown && Event.current.keyCode == KeyCode.Return && singleLine)
-        {
-            Dispatch(GUITextEventType.TEXT_FIELD_ENTER_PRESS);
+            _lastText = text;
         }
 
         GL.PopMatrix();

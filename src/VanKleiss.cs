@@ -87,8 +87,8 @@ public class VanKleiss : Enemy {
 			}
 			break;
 		case Events.BOSS_DIED:
-			// Runs on any BOSS_DIED, with no check of which boss died.
-			AchievementManager.SendStat(StatsData.ON_VAN_KLEISS_DEFEATED, 1);
+			// The stat is for VanKleiss only: after his activation vanKleissTime names the Wolf again.
+			if(!EnemiesManager.it.vanKleissTime) AchievementManager.SendStat(StatsData.ON_VAN_KLEISS_DEFEATED, 1);
 			atractor.SetActiveRecursively(false);
 			lifeBar.SetActiveRecursively(false);
 			Game.it.gameCamera.camera.fieldOfView = 60;

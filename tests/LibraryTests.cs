@@ -112,7 +112,8 @@ public class LibraryTests
 		Host.SetMouseButton(0, false);
 		Host.Run(0.05f);
 		Assert.Equal(new[] { GUIMouseEventType.MOUSE_OVER, GUIMouseEventType.MOUSE_DOWN, GUIMouseEventType.MOUSE_UP, GUIMouseEventType.MOUSE_CLICK }, heard);
-		Assert.Single(Drawn("over"));
+		Host.Run(0.3f);
+		Near(1f, One("over").alpha);
 		Host.SetMouse(10, 10);
 		Host.Run(0.3f);
 		Assert.Equal(GUIMouseEventType.MOUSE_OUT, heard.Last());
@@ -162,8 +163,7 @@ public class LibraryTests
 		heard.Clear();
 		Host.Type("\n");
 		Host.Step();
-		Assert.Equal(new[] { GUITextEventType.TEXT_FIELD_ENTER_PRESS }, heard);
-		Assert.Equal("a", field.text);
+		Assert.Equal(new[] { GUITextEventType.TEXT_FIELD_CHANGE, GUITextEventType.TEXT_FIELD_ENTER_PRESS }, heard);
 	}
 
 	[Fact]

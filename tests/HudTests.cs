@@ -1,0 +1,81 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 19-23: HUD buttons, sound, achievements, ProtoGUI and GUIPlacer.</summary>
+public class HudTests
+{
+	/// <summary>The six digit cells of the points sheet (31 px each) drawn on a row.</summary>
+	static string Digits(float p_y)
+	{
+		return string.Concat(ScreenRecord.lastFrame.Where(i => i.what.StartsWith("points[") && i.rect.y == p_y)
+			.OrderBy(i => i.rect.x).Select(i => int.Parse(i.what.Split('[', ',')[1]) / 31));
+	}
+
+	[Fact]
+	public void HudButtons_FullScreenHelpWithTheMovesListAndSound()
+	{
+		Play.Level(1);
+		Play.Do("wait 11\nclick 873 45");
+		Assert.True(Screen.fullScreen);
+		Play.Do("key F");
+		Assert.False(Screen.fullScreen);
+
+		Play.Do("click 903 45\nwait 0.5");
+		Assert.Equal(0.001f, Time.timeScale);
+		Assert.NotEmpty(Play.Drawn("instructions_content0"));
+		Play.Do("click 428 440\nwait 0.5");
+		Assert.NotEmpty(Play.Drawn("sprite_combo1"));
+		Assert.NotEmpty(Play.Drawn("button_weapon4_normal"));
+		Play.Do("click 515 215\nwait 0.5");
+		Assert.NotEmpty(Play.Drawn("sprite_combo2"));
+		Assert.Empty(Play.Drawn("sprite_combo1"));
+		Play.Do("click 428 440\nwait 0.5");
+		Assert.NotEmpty(Play.Drawn("instructions_content0"));
+		Play.Do("click 782 158\nwait 1");
+		Assert.Equal(1f, Time.timeScale);
+
+		Play.Do("click 933 45");
+		Assert.Equal(0f, AudioListener.volume);
+		Assert.NotEmpty(Play.Drawn("button_soundOff_normal"));
+		Play.Do("wait 0.3\nclick 933 45");
+		Assert.Equal(1f, AudioListener.volume);
+	}
+
+	[Fact]
+	public void Achievements_TheFakeAwardIsAskedOfThePageAndTheAwardShows()
+	{
+		Play.Level(1);
+		Play.Do("wait 11\nclick 800 25");
+		string call = Assert.Single(Play.Printed("ExternalCall "));
+		Assert.Contains("AchievementAwarded(", call);
+		Play.Do("page AchievementManager AchievementAwarded http://cards/sword.png,Collect%200%20Sword%20Card\nwait 1");
+		Assert.NotEmpty(Play.Drawn("sword.png"));
+		Assert.NotEmpty(Play.Drawn("Collect 0 Sword Card"));
+		Play.Do("wait 6");
+		Assert.Empty(Play.Drawn("Collect 0 Sword Card"));
+	}
+
+	[Fact]
+	public void Proto_DrivesTheHudFromItsTimers()
+	{
+		Play.Level(1, true);
+		Play.Do("wait 0.5");
+		Assert.Equal("085212", Digits(45));
+		Assert.Empty(Play.Drawn("gameOver_btPlayAgain_normal"));
+		Play.Do("wait 2");
+		Assert.Equal("787487", Digits(315));
+		Assert.NotEmpty(Play.Drawn("gameOver_btPlayAgain_normal"));
+	}
+
+	[Fact]
+	public void Placer_DragsAPlacedElementAndLogsItsPosition()
+	{
+		Play.Level(1, true);
+		Play.Do("wait 2\ndrag 470 320 400 300");
+		var logs = Host.printed.Where(l => l.Contains(" = new Vector2(")).ToList();
+		Assert.EndsWith("(-18, 15)", logs.First());
+		Assert.EndsWith("(-88, -5)", logs.Last());
+		Assert.Equal("787487", Digits(295));
+	}
+}
