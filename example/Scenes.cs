@@ -57,6 +57,7 @@ public static class Scenes
 		GameObject go = new GameObject(p_name);
 		go.transform.parent = p_parent.transform;
 		go.transform.localPosition = Vector3.zero;
+		go.transform.localRotation = Quaternion.identity;
 		return go;
 	}
 	#endregion
