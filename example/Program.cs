@@ -51,8 +51,9 @@ public static class Program
 				Host.Step();
 				break;
 			case "click":
+				// The GUI library sees the mouse over an element a pass or two before it takes a press there.
 				Host.SetMouse(Number(w[1]), Number(w[2]));
-				Host.Step();
+				Host.Run(3 * Host.FRAME);
 				Host.SetMouseButton(0, true);
 				Host.Step();
 				Host.SetMouseButton(0, false);
