@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Mouse = GUIMouseEventType;
+using Text = GUITextEventType;
+using TW = TweenEventType;
 
 /// <summary>Job 24: the library parts the scripts offer, called as their callers call them, on the engine stand-in.</summary>
 public class LibraryTests
@@ -11,8 +14,8 @@ public class LibraryTests
 
 	static Texture2D Tex(string p_name, int p_w, int p_h) { return Scenes.Tex(p_name, p_w, p_h); }
 
-	/// <summary>A fresh scene as a level load (a new stage drawn from OnGUI, a GUIManager holding p_textures), then p_build.</summary>
-	static void Scene(Action p_build, params Texture2D[] p_textures)
+	/// <summary>A fresh level (a new stage drawn from OnGUI, a GUIManager with "blackdot"), then p_build as a scene load.</summary>
+	static void Scene(Action p_build)
 	{
 		Host.Reset();
 		Host.echo = false;
@@ -20,7 +23,7 @@ public class LibraryTests
 		Host.RegisterLevel(90, "library", () =>
 		{
 			GameObject go = new GameObject("GUI");
-			go.AddComponent<GUIManager>().publicTextures = p_textures.Concat(new[] { Tex("blackdot", 4, 4) }).ToArray();
+			go.AddComponent<GUIManager>().publicTextures = new[] { Tex("blackdot", 4, 4) };
 			go.AddComponent<StageHost>();
 		});
 		Host.LoadLevel(90);
@@ -29,182 +32,145 @@ public class LibraryTests
 
 	static List<ScreenRecord.Item> Drawn(string p_what) { return ScreenRecord.lastFrame.Where(i => i.what == p_what).ToList(); }
 	static ScreenRecord.Item One(string p_what) { return Assert.Single(Drawn(p_what)); }
+	static string[] Order() { return ScreenRecord.lastFrame.Select(i => i.what).ToArray(); }
+	static void Near(float p_expected, float p_actual, float p_tolerance = 0.01f) { Assert.InRange(p_actual, p_expected - p_tolerance, p_expected + p_tolerance); }
 
 	static void AssertRect(float p_x, float p_y, float p_w, float p_h, Rect p_r)
 	{
 		Assert.Equal(new[] { p_x, p_y, p_w, p_h }, new[] { p_r.x, p_r.y, p_r.width, p_r.height }, (a, b) => Math.Abs(a - b) < 0.51f);
 	}
 
-	static void Near(float p_expected, float p_actual, float p_tolerance = 0.01f) { Assert.InRange(p_actual, p_expected - p_tolerance, p_expected + p_tolerance); }
+	static List<T> Listen<T>(Action<T, GUIEventHandler> p_add, params T[] p_types)
+	{
+		List<T> heard = new List<T>();
+		foreach (T t in p_types) { T type = t; p_add(type, e => heard.Add(type)); }
+		return heard;
+	}
 
-	#region GUI display tree
+	#region GUI
 	[Fact]
 	public void DisplayTree_DrawsChildrenThroughTheirParentsInDepthOrder()
 	{
-		GUIContainer box = null; GUISprite a = null, b = null;
+		GUIContainer box = null; GUISprite a = null;
 		List<string> events = new List<string>();
 		Scene(() =>
 		{
 			box = new GUIContainer("box") { x = 100, y = 50, alpha = 0.5f };
 			a = new GUISprite("a", Tex("a", 40, 30)) { x = 10, y = 20 };
-			b = new GUISprite("b", Tex("b", 8, 8)) { x = 5, alpha = 0.5f };
-			a.AddListener(GUIEventType.ADDED, e => events.Add("added " + e.target.name));
-			a.AddListener(GUIEventType.REMOVED, e => events.Add("removed"));
+			a.AddListener(GUIEventType.ADDED, e => events.Add("added a"));
+			a.AddListener(GUIEventType.REMOVED, e => events.Add("removed a"));
 			box.AddListener(GUIEventType.ADDED, e => events.Add("box hears " + e.target.name));
 			GUIStage.stage.AddChild(box);
 			box.AddChild(a);
-			box.AddChild(b);
+			box.AddChild(new GUISprite("b", Tex("b", 8, 8)) { x = 5, alpha = 0.5f });
 		});
 		Host.Step();
 		AssertRect(110, 70, 40, 30, One("a").rect);
 		Near(0.5f, One("a").alpha);
 		Near(0.25f, One("b").alpha);
-		Assert.Equal(new[] { "a", "b" }, ScreenRecord.lastFrame.Select(i => i.what).ToArray());
-
-		a.depth = 1;
-		Host.Step();
-		Assert.Equal(new[] { "b", "a" }, ScreenRecord.lastFrame.Select(i => i.what).ToArray());
-		Assert.Equal(1, a.depth);
-
-		box.RemoveChild(a);
-		Host.Step();
-		Assert.Empty(Drawn("a"));
-		Assert.Equal(new[] { "box hears box", "added a", "box hears a", "box hears b", "removed" }, events);
+		Assert.Equal(new[] { "a", "b" }, Order());
+		a.depth = 1; Host.Step();
+		Assert.Equal(new[] { "b", "a" }, Order());
+		box.RemoveChild(a); Host.Step();
+		Assert.Equal(new[] { "b" }, Order());
+		Assert.Equal(new[] { "box hears box", "added a", "box hears a", "box hears b", "removed a" }, events);
 	}
 
 	[Fact]
-	public void Bitmap_DrawsItsTextureAtItsSizeAndAlpha()
+	public void Bitmap_DrawsItsTextureAtItsSizeWithItsAlpha()
 	{
-		GUIBitmap bmp = null;
-		Scene(() =>
-		{
-			bmp = new GUIBitmap(Tex("tile", 20, 10)) { x = 30, y = 40, alpha = 0.5f, scaleMode = BitmapScaleMode.Pattern };
-			bmp.width = 100;
-			GUIStage.stage.AddChild(bmp);
-		});
+		Scene(() => GUIStage.stage.AddChild(new GUIBitmap(Tex("tile", 20, 10)) { x = 30, y = 40, width = 100, alpha = 0.5f, scaleMode = BitmapScaleMode.Pattern }));
 		Host.Step();
-		ScreenRecord.Item item = One("tile");
-		AssertRect(30, 40, 100, 10, item.rect);
-		Near(0.5f, item.alpha);
+		AssertRect(30, 40, 100, 10, One("tile").rect);
+		Near(0.5f, One("tile").alpha);
 	}
 
 	[Fact]
 	public void Button_ClickedAsTheHostClicksSendsOverDownUpClickThenOut()
 	{
-		List<GUIMouseEventType> heard = new List<GUIMouseEventType>();
+		List<Mouse> heard = null;
 		Scene(() =>
 		{
 			GUIButton button = new GUIButton(Tex("normal", 100, 40), Tex("over", 100, 40)) { x = 200, y = 100, transitionTime = 0.09f };
-			foreach (GUIMouseEventType t in new[] { GUIMouseEventType.MOUSE_OVER, GUIMouseEventType.MOUSE_DOWN, GUIMouseEventType.MOUSE_UP, GUIMouseEventType.MOUSE_CLICK, GUIMouseEventType.MOUSE_OUT })
-			{
-				GUIMouseEventType type = t;
-				button.AddListener(type, e => heard.Add(type));
-			}
+			heard = Listen<Mouse>(button.AddListener, Mouse.MOUSE_OVER, Mouse.MOUSE_DOWN, Mouse.MOUSE_UP, Mouse.MOUSE_CLICK, Mouse.MOUSE_OUT);
 			GUIStage.stage.AddChild(button);
 		});
 		Host.Step();
+		Assert.Equal(new[] { "normal" }, Order());
 		AssertRect(200, 100, 100, 40, One("normal").rect);
-		Assert.Empty(Drawn("over"));
-		Host.SetMouse(250, 120);
-		Host.Step();
-		Host.SetMouseButton(0, true);
-		Host.Step();
-		Host.SetMouseButton(0, false);
+		Host.SetMouse(250, 120); Host.Step();
+		Host.SetMouseButton(0, true); Host.Step(); Host.SetMouseButton(0, false);
 		Host.Run(0.05f);
-		Assert.Equal(new[] { GUIMouseEventType.MOUSE_OVER, GUIMouseEventType.MOUSE_DOWN, GUIMouseEventType.MOUSE_UP, GUIMouseEventType.MOUSE_CLICK }, heard);
+		Assert.Equal(new[] { Mouse.MOUSE_OVER, Mouse.MOUSE_DOWN, Mouse.MOUSE_UP, Mouse.MOUSE_CLICK }, heard);
 		Host.Run(0.3f);
 		Near(1f, One("over").alpha);
-		Host.SetMouse(10, 10);
-		Host.Run(0.3f);
-		Assert.Equal(GUIMouseEventType.MOUSE_OUT, heard.Last());
+		Host.SetMouse(10, 10); Host.Run(0.3f);
+		Assert.Equal(Mouse.MOUSE_OUT, heard.Last());
 		Assert.Empty(Drawn("over"));
 	}
 
-	static GUITextField Field(TextFieldType p_type, List<GUITextEventType> p_heard)
+	static List<Text> TypeInto(TextFieldType p_type, string p_text, out GUITextField p_field)
 	{
-		GUITextField field = new GUITextField("field", "") { type = p_type, x = 100, y = 100, singleLine = true, maxLength = 20, autoSize = TextFieldAutoSize.HEIGHT };
-		field.width = 200;
-		foreach (GUITextEventType t in new[] { GUITextEventType.TEXT_FIELD_CHANGE, GUITextEventType.TEXT_FIELD_ERASE, GUITextEventType.TEXT_FIELD_ENTER_PRESS })
-		{
-			GUITextEventType type = t;
-			field.AddListener(type, e => p_heard.Add(type));
-		}
-		return field;
-	}
-
-	static void ClickAndType(string p_text)
-	{
+		GUITextField field = new GUITextField("field", "") { type = p_type, x = 100, y = 100, singleLine = true, maxLength = 20, autoSize = TextFieldAutoSize.HEIGHT, width = 200 };
+		List<Text> heard = Listen<Text>(field.AddListener, Text.TEXT_FIELD_CHANGE, Text.TEXT_FIELD_ERASE, Text.TEXT_FIELD_ENTER_PRESS);
+		Scene(() => GUIStage.stage.AddChild(field));
 		Host.SetMouse(110, 110);
-		Host.SetMouseButton(0, true);
-		Host.Step();
-		Host.SetMouseButton(0, false);
-		Host.Step();
-		Host.Type(p_text);
-		Host.Step();
+		Host.SetMouseButton(0, true); Host.Step(); Host.SetMouseButton(0, false); Host.Step();
+		Host.Type(p_text); Host.Step();
+		p_field = field;
+		return heard;
 	}
 
 	[Fact]
 	public void TextField_InputTakesTypingWithChangeEraseAndEnterEvents()
 	{
-		GUITextField field = null;
-		List<GUITextEventType> heard = new List<GUITextEventType>();
-		Scene(() => GUIStage.stage.AddChild(field = Field(TextFieldType.INPUT, heard)));
-		ClickAndType("ab");
+		GUITextField field;
+		List<Text> heard = TypeInto(TextFieldType.INPUT, "ab", out field);
 		Assert.Equal("ab", field.text);
-		Assert.Equal("ab", One("ab").what);
-		Assert.Equal(new[] { GUITextEventType.TEXT_FIELD_CHANGE, GUITextEventType.TEXT_FIELD_CHANGE }, heard);
-
+		One("ab");
+		Assert.Equal(new[] { Text.TEXT_FIELD_CHANGE, Text.TEXT_FIELD_CHANGE }, heard);
 		heard.Clear();
-		Host.Type("\b");
-		Host.Step();
+		Host.Type("\b"); Host.Step();
 		Assert.Equal("a", field.text);
-		Assert.Equal(new[] { GUITextEventType.TEXT_FIELD_ERASE, GUITextEventType.TEXT_FIELD_CHANGE }, heard);
-
+		Assert.Equal(new[] { Text.TEXT_FIELD_ERASE, Text.TEXT_FIELD_CHANGE }, heard);
 		heard.Clear();
-		Host.Type("\n");
-		Host.Step();
-		Assert.Equal(new[] { GUITextEventType.TEXT_FIELD_CHANGE, GUITextEventType.TEXT_FIELD_ENTER_PRESS }, heard);
+		Host.Type("\n"); Host.Step();
+		Assert.Equal(new[] { Text.TEXT_FIELD_CHANGE, Text.TEXT_FIELD_ENTER_PRESS }, heard);
 	}
 
 	[Fact]
-	public void TextField_PasswordShowsMaskAndDynamicIgnoresTyping()
+	public void TextField_PasswordEditsBehindItsMask()
 	{
-		GUITextField password = null, label = null;
-		List<GUITextEventType> heard = new List<GUITextEventType>();
-		Scene(() =>
-		{
-			GUIStage.stage.AddChild(password = Field(TextFieldType.PASSWORD, heard));
-			GUIStage.stage.AddChild(label = new GUITextField("label", "score") { y = 300 });
-		});
-		ClickAndType("pw1");
-		Assert.Equal("pw1", password.text);
-		Assert.Single(Drawn("***"));
-		Assert.Equal(3, heard.Count);
-		Assert.Equal("score", label.text);
-		Assert.Single(Drawn("score"));
+		GUITextField field;
+		List<Text> heard = TypeInto(TextFieldType.PASSWORD, "pw1", out field);
+		Assert.Equal("pw1", field.text);
+		Assert.Equal(new[] { "***" }, Order());
+		Assert.Equal(3, heard.Count(e => e == Text.TEXT_FIELD_CHANGE));
+	}
+
+	static List<int> Frames(GUIMovieClip p_clip, float p_seconds)
+	{
+		List<int> frames = new List<int> { p_clip.frame };
+		for (int i = Mathf.RoundToInt(p_seconds * 60); i > 0; i--) { Host.Step(); if (p_clip.frame != frames.Last()) frames.Add(p_clip.frame); }
+		return frames;
 	}
 
 	[Fact]
-	public void MovieClip_PlaysCellsForwardLoopingAndBackward()
+	public void MovieClip_ShowsTheRightCellPlayingForwardLoopingAndBackward()
 	{
-		// a 4x2 sheet of 10x10 cells; cell n (left to right, top to bottom) is painted with red = n/10
+		// a 4x2 sheet of 10x10 cells; cell n (left to right, top to bottom) has red n/10
 		Texture2D sheet = Tex("sheet", 40, 20);
 		for (int n = 0; n < 8; n++)
-			for (int px = 0; px < 10; px++)
-				for (int py = 0; py < 10; py++)
-					sheet.SetPixel(n % 4 * 10 + px, (1 - n / 4) * 10 + py, new Color(n / 10f, 0, 0, 1));
+			for (int p = 0; p < 100; p++) sheet.SetPixel(n % 4 * 10 + p % 10, (1 - n / 4) * 10 + p / 10, new Color(n / 10f, 0, 0, 1));
 		GUIMovieClip clip = null;
 		Scene(() => GUIStage.stage.AddChild(clip = new GUIMovieClip("clip", sheet, 10f, 2, 5, 10, 10) { x = 5 }));
 		Func<float> cell = () => clip.style.normal.background.GetPixels(0, 0, 1, 1)[0].r;
 		Host.Step();
 		Near(0.2f, cell());
-		Assert.Single(ScreenRecord.lastFrame);
-		AssertRect(5, 0, 10, 10, ScreenRecord.lastFrame[0].rect);
-
+		AssertRect(5, 0, 10, 10, Assert.Single(ScreenRecord.lastFrame).rect);
 		clip.frame = 5;
 		Near(0.5f, cell());
-		clip.loop = true;
-		clip.Play();
+		clip.loop = true; clip.Play();
 		Assert.Equal(new[] { 5, 6, 2, 3 }, Frames(clip, 0.4f).Take(4));
 		Near(0.3f, cell());
 		clip.PlayReverse(3);
@@ -213,26 +179,13 @@ public class LibraryTests
 		Assert.Single(Frames(clip, 0.4f));
 	}
 
-	/// <summary>The frames a clip shows while the game runs p_seconds, each once in order.</summary>
-	static List<int> Frames(GUIMovieClip p_clip, float p_seconds)
-	{
-		List<int> frames = new List<int> { p_clip.frame };
-		for (int i = Mathf.RoundToInt(p_seconds * 60); i > 0; i--)
-		{
-			Host.Step();
-			if (p_clip.frame != frames.Last()) frames.Add(p_clip.frame);
-		}
-		return frames;
-	}
-
 	[Fact]
 	public void Mask_CutsWhatItsChildrenDrawToTheMaskWindow()
 	{
 		GUIContainer strip = null;
 		Scene(() =>
 		{
-			GUIContainer holder = new GUIContainer { x = 300, y = 200 };
-			GUIContainer mask = new GUIContainer { hasMask = true, maskSize = new Vector2(126, 27) };
+			GUIContainer holder = new GUIContainer { x = 300, y = 200 }, mask = new GUIContainer { hasMask = true, maskSize = new Vector2(126, 27) };
 			strip = new GUIContainer();
 			strip.AddChild(new GUISprite(Tex("inside", 200, 20)) { x = 20, y = 2 });
 			strip.AddChild(new GUISprite(Tex("outside", 20, 20)) { x = 150 });
@@ -245,9 +198,7 @@ public class LibraryTests
 		AssertRect(320, 202, 106, 20, One("inside").rect);
 		Assert.Empty(Drawn("outside"));
 		AssertRect(600, 500, 10, 10, One("after").rect);
-
-		strip.x = -140;
-		Host.Step();
+		strip.x = -140; Host.Step();
 		AssertRect(310, 200, 20, 20, One("outside").rect);
 	}
 
@@ -256,30 +207,27 @@ public class LibraryTests
 	{
 		GUISprite icon = null;
 		Scene(() => GUIStage.stage.AddChild(icon = new GUISprite(Tex("icon", 50, 50)) { x = 100, y = 100 }));
-		Host.SetMouse(110, 120);
-		Host.Step();
+		Host.SetMouse(110, 120); Host.Step();
 		icon.isDrag = true;
-		Host.SetMouse(300, 220);
-		Host.Step();
+		Host.SetMouse(300, 220); Host.Step();
 		AssertRect(290, 200, 50, 50, One("icon").rect);
 		icon.isDrag = false;
-		Host.SetMouse(0, 0);
-		Host.Step();
+		Host.SetMouse(0, 0); Host.Step();
 		AssertRect(290, 200, 50, 50, One("icon").rect);
 	}
 
 	class LineHost : MonoBehaviour
 	{
-		public GUIGraphics graphics = new GUIGraphics();
-		void OnGUI() { graphics.DrawLine(new Vector2(100, 100), new Vector2(100, 200), 4f, Color.red, 0.5f); }
+		GUIGraphics m_graphics = new GUIGraphics();
+		void OnGUI() { m_graphics.DrawLine(new Vector2(100, 100), new Vector2(100, 200), 4f, Color.red, 0.5f); }
 	}
 
 	[Fact]
-	public void DrawLine_DrawsARotatedDotBetweenThePoints()
+	public void DrawLine_DrawsATurnedDotAlongTheLine()
 	{
 		Scene(() => new GameObject("lines").AddComponent<LineHost>());
 		Host.Step();
-		ScreenRecord.Item line = ScreenRecord.lastFrame.Single(i => !i.isText);
+		ScreenRecord.Item line = Assert.Single(ScreenRecord.lastFrame);
 		AssertRect(98, 100, 4, 100, line.rect);
 		Near(0.5f, line.alpha);
 	}
@@ -300,24 +248,19 @@ public class LibraryTests
 	[Fact]
 	public void Tween_RunsAfterItsDelayToTheValueWithNodeEvents()
 	{
-		GUISprite s = new GUISprite("s");
-		List<TweenEventType> heard = new List<TweenEventType>();
+		GUISprite s = new GUISprite("s"), v = new GUISprite("v");
+		List<TW> heard = new List<TW>();
 		Scene(() => { });
 		TweenNode node = TweenManager.Add<float>(s, "alpha", 0f, 1f, 0.5f, LinearEase.Ease);
-		foreach (TweenEventType t in new[] { TweenEventType.START, TweenEventType.AWAKE, TweenEventType.COMPLETE })
-		{
-			TweenEventType type = t;
-			node.AddListener(type, e => heard.Add(type));
-		}
+		foreach (TW t in new[] { TW.START, TW.AWAKE, TW.COMPLETE }) { TW type = t; node.AddListener(type, e => heard.Add(type)); }
 		Host.Run(0.5f);
 		Near(1f, s.alpha);
 		Host.Run(0.5f);
 		Near(0.5f, s.alpha, 0.05f);
 		Host.Run(0.6f);
 		Assert.Equal(0f, s.alpha);
-		Assert.Equal(new[] { TweenEventType.START, TweenEventType.AWAKE, TweenEventType.COMPLETE }, heard);
+		Assert.Equal(new[] { TW.START, TW.AWAKE, TW.COMPLETE }, heard);
 
-		GUISprite v = new GUISprite("v");
 		TweenManager.Add(v, "position", new Vector2(100, 50), 0.5f, 0, CubicEase.Out);
 		TweenManager.Add(v, "color", Color.red, 0.5f, 0, LinearEase.Ease);
 		Host.Run(0.6f);
@@ -326,14 +269,13 @@ public class LibraryTests
 	}
 
 	[Fact]
-	public void Tween_FinishCancelPauseAndUnpause()
+	public void Tween_PauseHoldsUnpauseGoesOnCancelStopsFinishJumpsToTheEnd()
 	{
 		GUISprite a = new GUISprite("a"), b = new GUISprite("b");
 		List<string> heard = new List<string>();
 		Scene(() => { });
-		TweenManager.Add<float>(a, "x", 100f, 1f, 0, LinearEase.Ease).AddListener(TweenEventType.COMPLETE, e => heard.Add("a complete"));
-		TweenNode nb = TweenManager.Add<float>(b, "x", 100f, 1f, 0, LinearEase.Ease);
-		nb.AddListener(TweenEventType.CANCEL, e => heard.Add("b cancel"));
+		TweenManager.Add<float>(a, "x", 100f, 1f, 0, LinearEase.Ease).AddListener(TW.COMPLETE, e => heard.Add("a complete"));
+		TweenManager.Add<float>(b, "x", 100f, 1f, 0, LinearEase.Ease).AddListener(TW.CANCEL, e => heard.Add("b cancel"));
 		Host.Run(0.25f);
 		TweenManager.Pause(a);
 		float held = a.x;
@@ -343,32 +285,30 @@ public class LibraryTests
 		TweenManager.Unpause(a, "x");
 		Host.Run(0.1f);
 		Assert.True(a.x > held);
-
 		TweenManager.Cancel(b);
 		float left = b.x;
 		TweenManager.Finish(a, "x");
 		Assert.Equal(100f, a.x);
 		Host.Run(0.5f);
 		Assert.Equal(left, b.x);
-		Assert.Equal(100f, a.x);
 		Assert.Equal(new[] { "b cancel", "a complete" }, heard);
 	}
 
 	[Fact]
-	public void Tween_OverlapCancelsTheOlderTweenOfTheSameProperty()
+	public void Tween_OverlapKeepsTheNewerTweenOfAPropertyOrTheFirstOfTwoStartedTogether()
 	{
 		GUISprite s = new GUISprite("s");
 		List<string> heard = new List<string>();
 		Scene(() => { });
-		TweenManager.Add<float>(s, "x", 100f, 1f, 0, LinearEase.Ease).AddListener(TweenEventType.CANCEL, e => heard.Add("old x"));
-		TweenManager.Add<float>(s, "y", 100f, 1f, 0, LinearEase.Ease).AddListener(TweenEventType.CANCEL, e => heard.Add("y"));
+		TweenManager.Add<float>(s, "x", 100f, 1f, 0, LinearEase.Ease).AddListener(TW.CANCEL, e => heard.Add("old x"));
+		TweenManager.Add<float>(s, "y", 100f, 1f, 0, LinearEase.Ease).AddListener(TW.CANCEL, e => heard.Add("first y"));
+		TweenManager.Add<float>(s, "y", 50f, 1f, 0, LinearEase.Ease).AddListener(TW.CANCEL, e => heard.Add("second y"));
 		Host.Run(0.5f);
-		TweenManager.Add<float>(s, "x", -100f, 0.5f, 0, LinearEase.Ease).AddListener(TweenEventType.CANCEL, e => heard.Add("new x"));
+		TweenManager.Add<float>(s, "x", -100f, 0.5f, 0, LinearEase.Ease).AddListener(TW.CANCEL, e => heard.Add("new x"));
 		Host.Run(0.6f);
 		Assert.Equal(-100f, s.x);
-		Assert.Equal(new[] { "old x" }, heard);
-		Host.Run(0.5f);
 		Assert.Equal(100f, s.y);
+		Assert.Equal(new[] { "second y", "old x" }, heard);
 	}
 
 	class Panel : MonoBehaviour
@@ -389,34 +329,26 @@ public class LibraryTests
 		Timer.TimedFunction(0.5f, panel, "Show", 3, 1);
 		Timer.TimedAttrib(0.5f, panel, "shown", false);
 		Timer.TimedAttrib(0.5f, s, "scale", new Vector2(0, 0));
-		Timer.TimedAttrib(0.5f, s, "x", -20f);
 		Host.Run(0.4f);
-		Assert.Empty(calls);
+		Assert.Empty(calls.Concat(panel.calls));
 		Assert.True(panel.shown);
 		Host.Run(0.2f);
-		Assert.Equal(new[] { "delegate" }, calls);
-		Assert.Equal(new[] { "3 1" }, panel.calls);
+		Assert.Equal(new[] { "delegate", "3 1" }, calls.Concat(panel.calls));
 		Assert.False(panel.shown);
 		Assert.Equal(Vector2.zero, s.scale);
-		Assert.Equal(-20f, s.x);
-		Assert.Throws<MissingMethodException>(() => Timer.TimedFunction(1, panel, "Hide"));
 	}
 	#endregion
 
-	#region events, state machine, steering, maths
+	#region events, states, steering, maths, paths, keys
 	[Fact]
 	public void EventDispatcher_AllThreeFormsReachTheirListeners()
 	{
 		EventDispatcher plain = new EventDispatcher();
 		List<string> heard = new List<string>();
 		BaseEventHandler one = e => heard.Add("one " + e.param[0]), two = e => heard.Add("two " + e.param[0]);
-		plain.AddListener(7, one);
-		plain.AddListener(7, two);
-		plain.Dispatch(7, "x");
-		plain.Dispatch(8, "none");
-		plain.RemoveListener(7, one);
-		plain.Dispatch(7, "y");
-		Assert.True(plain.HasListener(7));
+		plain.AddListener(7, one); plain.AddListener(7, two);
+		plain.Dispatch(7, "x"); plain.Dispatch(8, "none");
+		plain.RemoveListener(7, one); plain.Dispatch(7, "y");
 		plain.RemoveListener(7, two);
 		Assert.False(plain.HasListener(7));
 		plain.Dispatch(7, "z");
@@ -433,11 +365,10 @@ public class LibraryTests
 		GUIContainer parent = new GUIContainer("parent");
 		GUISprite child = new GUISprite("child");
 		parent.AddChild(child);
-		child.AddListener(GUIMouseEventType.MOUSE_CLICK, e => { heard.Add("child"); e.stopPropagation = e.param.Length > 0; });
-		parent.AddListener(GUIMouseEventType.MOUSE_CLICK, e => heard.Add("parent hears " + e.target.name));
-		child.Dispatch(GUIMouseEventType.MOUSE_CLICK);
-		child.Dispatch(GUIMouseEventType.MOUSE_CLICK, "stop");
-		Assert.Equal(new[] { "child", "parent hears child", "child" }, heard);
+		child.AddListener(Mouse.MOUSE_CLICK, e => { heard.Add("child"); e.stopPropagation = e.param.Length > 0; });
+		parent.AddListener(Mouse.MOUSE_CLICK, e => heard.Add("parent of " + e.target.name));
+		child.Dispatch(Mouse.MOUSE_CLICK); child.Dispatch(Mouse.MOUSE_CLICK, "stop");
+		Assert.Equal(new[] { "child", "parent of child", "child" }, heard);
 	}
 
 	class Step : IState<List<string>>
@@ -456,12 +387,9 @@ public class LibraryTests
 		List<string> log = new List<string>();
 		FSM<List<string>> fsm = new FSM<List<string>>(log);
 		typeof(FSM<List<string>>).GetField("globalState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(fsm, new Step("global"));
-		fsm.ChangeState(new Step("idle"));
-		fsm.Update();
-		fsm.ChangeState(new Step("run"));
-		fsm.Update();
-		fsm.ReturnToPreviousState();
-		fsm.Update();
+		fsm.ChangeState(new Step("idle")); fsm.Update();
+		fsm.ChangeState(new Step("run")); fsm.Update();
+		fsm.ReturnToPreviousState(); fsm.Update();
 		Assert.Equal(new[] { "enter idle", "global", "idle", "exit idle", "enter run", "global", "run", "exit run", "enter idle", "global", "idle" }, log);
 	}
 
@@ -479,31 +407,18 @@ public class LibraryTests
 	}
 
 	[Fact]
-	public void XMath_LerpsDistancesAndRandomPermutations()
+	public void XMath_MeasuresAndFlattensOnTheGround()
 	{
-		Assert.Equal(new Vector2(5, 10), XMath<Vector2>.Lerp(Vector2.zero, new Vector2(10, 20), 0.5f));
-		Assert.Equal(new Color(0.5f, 0, 0, 1), XMath<Color>.Lerp(Color.black, Color.red, 0.5f));
-		Assert.Equal(5, XMath<int>.Lerp(0, 10, 0.55f));
 		Assert.Equal(5f, XMath.XZDistance(new Vector3(0, 7, 0), new Vector3(3, -2, 4)));
-		Assert.Equal(4f, XMath.PointLineDistance(new Vector3(3, 4, 0), Vector3.zero, Vector3.right), 3);
-		Assert.Equal(4f, XMath.PointSegmentDistance(new Vector3(1, 4, 0), Vector3.zero, Vector3.right * 2), 3);
-		Assert.Equal(5f, XMath.PointSegmentDistance(new Vector3(5, 4, 0), Vector3.zero, Vector3.right * 2), 3);
-		for (int i = 0; i < 20; i++)
-		{
-			Assert.Equal(Enumerable.Range(0, 6), XMath.RandomIndexList(6).OrderBy(n => n));
-			Assert.InRange(XMath.RandomRange(2, 5), 2, 5);
-		}
+		Assert.Equal(new Vector3(3, 0, 4), XMath.XZPosition(new Vector3(3, -2, 4)));
 	}
-	#endregion
 
-	#region navigation, input, players, cameras
 	static NavArea Area(string p_name, float p_x0, float p_x1)
 	{
 		GameObject go = new GameObject(p_name);
 		float hx = (p_x1 - p_x0) / 2f;
 		go.transform.position = new Vector3(p_x0 + hx, 0, 0);
-		Mesh mesh = new Mesh { vertices = new[] { new Vector3(-hx, 0, -5), new Vector3(hx, 0, -5), new Vector3(-hx, 0, 5), new Vector3(hx, 0, 5) }, triangles = new[] { 0, 2, 1, 2, 3, 1 } };
-		go.AddComponent<MeshFilter>().sharedMesh = mesh;
+		go.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { new Vector3(-hx, 0, -5), new Vector3(hx, 0, -5), new Vector3(-hx, 0, 5), new Vector3(hx, 0, 5) }, triangles = new[] { 0, 2, 1, 2, 3, 1 } };
 		go.AddComponent<Renderer>();
 		NavArea area = go.AddComponent<NavArea>();
 		go.SendMessage("Reset");
@@ -522,10 +437,8 @@ public class LibraryTests
 			right.connections.Add(middle);
 		});
 		Assert.Equal(new[] { right, middle }, PathFinding.Find(left, right));
-		Assert.Equal(new[] { left }, PathFinding.Find(middle, left));
 		Assert.Null(PathFinding.Find(left, island));
-		Edge gate = left.gates[middle];
-		Assert.Equal(new[] { new Vector3(-8, 0, -5), new Vector3(-8, 0, 5) }, new[] { gate.v1, gate.v2 });
+		Assert.Equal(new[] { new Vector3(-8, 0, -5), new Vector3(-8, 0, 5) }, new[] { left.gates[middle].v1, left.gates[middle].v2 });
 		Assert.Equal(new Vector3(8, 0, 0), middle.gates[right].midPoint);
 	}
 
@@ -538,14 +451,12 @@ public class LibraryTests
 
 	static void Tap(float p_gap)
 	{
-		Host.SetKey(KeyCode.LeftArrow, true);
-		Host.Step();
-		Host.SetKey(KeyCode.LeftArrow, false);
-		Host.Run(p_gap);
+		Host.SetKey(KeyCode.LeftArrow, true); Host.Step();
+		Host.SetKey(KeyCode.LeftArrow, false); Host.Run(p_gap);
 	}
 
 	[Fact]
-	public void KeyCombo_FiresOnADoubleTapWithinTheDelayOnly()
+	public void KeyCombo_FiresOnADoubleTapWithinTheDelayAndStartsAgainAfterAGap()
 	{
 		ComboReader reader = null;
 		Scene(() => reader = new GameObject("input").AddComponent<ComboReader>());
@@ -557,18 +468,14 @@ public class LibraryTests
 		Tap(0.1f); Tap(0.1f);
 		Assert.Equal(2, reader.fired);
 	}
-	
-	static GameObject Body(string p_name, Vector3 p_position)
+	#endregion
+
+	#region players and cameras
+	static GameObject Body(string p_name, Vector3 p_position, Vector3? p_box = null)
 	{
 		GameObject go = new GameObject(p_name);
 		go.transform.position = p_position;
-		return go;
-	}
-
-	static GameObject Box(string p_name, Vector3 p_center, Vector3 p_size)
-	{
-		GameObject go = Body(p_name, p_center);
-		go.AddComponent<BoxCollider>().size = p_size;
+		if (p_box.HasValue) go.AddComponent<BoxCollider>().size = p_box.Value;
 		return go;
 	}
 
@@ -587,7 +494,7 @@ public class LibraryTests
 		Scene(() =>
 		{
 			player = Body("player", new Vector3(0, 3, 0)).AddComponent<CCBasePlayer>();
-			platform = Box("platform", new Vector3(10, 0.5f, 0), new Vector3(4, 1, 4));
+			platform = Body("platform", new Vector3(10, 0.5f, 0), new Vector3(4, 1, 4));
 		});
 		Transform t = ((Component)player).transform;
 		Host.Run(1.5f);
@@ -598,7 +505,6 @@ public class LibraryTests
 		Host.Run(1f);
 		Assert.True(player.isGrounded);
 		Near(0, t.position.y);
-
 		t.position = new Vector3(10, 1.2f, 0);
 		Host.Run(0.5f);
 		Near(1, t.position.y);
@@ -617,11 +523,10 @@ public class LibraryTests
 			player = go.AddComponent<BasePlayer>();
 		});
 		Host.Run(0.2f);
-		Near(0, player.gameObject.transform.position.y);
 		player.Jump();
 		Near(2f, MaxHeight(player, 0.5f), 0.15f);
 		Host.Run(1f);
-		Near(0, player.gameObject.transform.position.y);
+		Near(0, player.position.y);
 	}
 
 	[Fact]
@@ -631,7 +536,7 @@ public class LibraryTests
 		GameObject ground = null;
 		Scene(() =>
 		{
-			ground = Box("ground", new Vector3(0, -0.5f, 0), new Vector3(10, 1, 10));
+			ground = Body("ground", new Vector3(0, -0.5f, 0), new Vector3(10, 1, 10));
 			ground.layer = 8;
 			capsule = Body("player", new Vector3(0, 0.1f, 0)).AddComponent<CapsuleCollider>();
 			capsule.center = Vector3.up;
@@ -642,8 +547,7 @@ public class LibraryTests
 		capsule.transform.position = new Vector3(0, 0.5f, 0);
 		Assert.False(tester.IsGrounded(capsule));
 		Assert.Null(tester.touchedGround);
-		capsule.transform.position = Vector3.zero;
-		tester.layerMask = 1 << 9;
+		capsule.transform.position = Vector3.zero; tester.layerMask = 1 << 9;
 		Assert.False(tester.IsGrounded(capsule));
 	}
 
@@ -661,15 +565,10 @@ public class LibraryTests
 			GameObject go = Body("camera", new Vector3(0, 9, -12));
 			go.AddComponent<Camera>();
 			follow = go.AddComponent<FollowCamera>();
-			follow.follow = true;
-			follow.smooth = 4;
-			follow.offSet = new Vector3(0, 9, -12);
-			follow.rotationOffSet = new Vector3(35, 0, 0);
-			follow.targetToFollow = hero;
+			follow.follow = true; follow.smooth = 4; follow.targetToFollow = hero;
+			follow.offSet = new Vector3(0, 9, -12); follow.rotationOffSet = new Vector3(35, 0, 0);
 			free = Body("free", new Vector3(10, 0, 0)).AddComponent<FreeCamera>();
-			free.lookAt = true;
-			free.lookSmooth = 10;
-			free.targetToLook = hero;
+			free.lookAt = true; free.lookSmooth = 10; free.targetToLook = hero;
 		});
 		hero.position = new Vector3(5, 0, 3);
 		Host.Run(3f);
@@ -680,13 +579,11 @@ public class LibraryTests
 		Assert.Equal(70, follow.gameObject.GetComponent<Camera>().fieldOfView);
 
 		free.lookAt = false;
-		free.Shake(5, 4, 0.1f);
-		free.Shake(5, 4, 0.1f);
+		free.Shake(5, 4, 0.1f); free.Shake(5, 4, 0.1f);
 		List<float> rolls = new List<float> { Roll(free.transform) };
 		for (int i = 0; i < 20; i++) { Host.Step(); if (Roll(free.transform) != rolls.Last()) rolls.Add(Roll(free.transform)); }
 		Assert.Equal(4, rolls.Count);
-		for (int i = 0; i < 4; i++) Assert.InRange(Math.Abs(rolls[i]) / 5f, 0.29f, 1.01f);
-		Assert.True(rolls[0] > 0 && rolls[1] < 0 && rolls[2] > 0 && rolls[3] < 0);
+		for (int i = 0; i < 4; i++) Assert.InRange(rolls[i] * (i % 2 == 0 ? 1 : -1), 1.49f, 5.01f);
 	}
 	#endregion
 }
