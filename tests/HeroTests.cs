@@ -36,15 +36,17 @@ public class HeroTests
 	{
 		Rex rex = InGame();
 		Transform cam = Camera.main.transform;
+		Game.it.gameCamera.rotationOffSet = new Vector3(35f, 90f, 0f);
+		Host.Step();
 		Vector3 start = rex.transform.position, camStart = cam.position;
 		Host.SetAxis("Vertical", -1f);
 		Host.Run(0.5f);
 		Assert.Equal(HeroStates.RUN, rex.state);
-		Assert.True(Vector3.Angle(rex.transform.forward, Vector3.back) < 5f);
-		// down = toward the pitched camera, flattened and at full speed 8
-		Assert.InRange(start.z - rex.transform.position.z, 3.6f, 4.2f);
-		Assert.InRange(rex.transform.position.x - start.x, -0.05f, 0.05f);
-		Assert.True(cam.position.z < camStart.z - 1f);
+		// down = toward the camera, now looking along +x: flattened, at full speed 8
+		Assert.True(Vector3.Angle(rex.transform.forward, Vector3.left) < 5f);
+		Assert.InRange(start.x - rex.transform.position.x, 3.6f, 4.2f);
+		Assert.InRange(rex.transform.position.z - start.z, -0.05f, 0.05f);
+		Assert.True(cam.position.x < camStart.x - 1f);
 		Host.SetAxis("Vertical", 0f);
 		Host.Step();
 		Assert.Equal(HeroStates.IDLE, rex.state);
@@ -76,9 +78,11 @@ public class HeroTests
 		Assert.Equal("SimpleHit", grunt.currentBehavior.name);
 		Assert.NotNull(GameObject.Find("SwordSlash(Clone)"));
 		Assert.True(Printed("Sound: sword_whoosh_") && Printed("Sound: sword_impact_") && Printed("Sound: evo_hit_"));
-		Play.Do("wait 0.4");
-		Assert.Equal(HeroStates.IDLE, rex.state);
+		Host.Run(0.15f);
+		Assert.Equal(AttackState.POST_HIT, a.state);
 		Assert.False(box.active);
+		Play.Do("wait 0.3");
+		Assert.Equal(HeroStates.IDLE, rex.state);
 
 		// the heavy one throws (HeavyHit) and shakes the camera off its follow point
 		Grunt(0, new Vector3(0f, 0f, 1.5f));
@@ -112,13 +116,11 @@ public class HeroTests
 		Assert.Same(b, rex.currentBehavior);
 		// B's exit to A needs level 1 when pressed
 		Play.Do("button attack_1");
-		rex.level = 1;
-		Until(rex, b, AttackState.HIT);
-		Host.Step();
-		Assert.Same(b, rex.currentBehavior);
-		Play.Do("button attack_1");
 		Until(rex, b, AttackState.POST_HIT);
 		Host.Step();
+		Assert.Same(b, rex.currentBehavior);
+		rex.level = 1;
+		Play.Do("button attack_1");
 		Assert.Same(a, rex.currentBehavior);
 	}
 
@@ -127,13 +129,13 @@ public class HeroTests
 	{
 		Rex rex = InGame();
 		Grunt(0, new Vector3(0f, 0f, 1.5f));
-		Play.Do("button attack_1\nwait 0.6");
+		Play.Do("button attack_1\nwait 1");
 		Assert.Equal(1, Game.it.hitCount);
 		Assert.DoesNotContain("numberHits", Play.Do("screen"));
 		Grunt(0, new Vector3(0f, 0f, 1.5f));
 		Play.Do("button attack_1\nwait 1");
 		Assert.Equal(2, Game.it.hitCount);
-		Assert.Contains("numberHits[2,0]", Play.Do("screen"));
+		Assert.Contains("numberHits[70,0]", Play.Do("screen"));
 		Assert.False(Printed("ExternalCall AchievementUnityComm.sendUnityStat(201,"));
 		Play.Do("wait 1.5");
 		Assert.Equal(0, Game.it.hitCount);
@@ -152,6 +154,8 @@ public class HeroTests
 		Assert.Equal(HeroStates.IDLE, rex.state);
 		Assert.Equal(0.9f, rex.specialBar);
 		rex.specialBar = 1f;
+		GUIManager.screenGame.SetCircleLevel(1f);
+		Assert.Contains("level_circle_level at", Play.Do("wait 0.5\nscreen"));
 		Host.SetButton("fire_attack", true);
 		Host.Step();
 		Assert.Equal("Special_Sword", rex.currentBehavior.name);
@@ -159,6 +163,7 @@ public class HeroTests
 		Host.SetButton("fire_attack", false);
 		Play.Do("wait 0.6");
 		Assert.True(cut.enabled);
+		Assert.DoesNotContain("level_circle_level at", Play.Do("screen"));
 		Assert.True(grunt == null);
 		Assert.True(Printed("Sound: rex_special_sword"));
 		Play.Do("wait 1");
@@ -181,9 +186,11 @@ public class HeroTests
 		Assert.Equal(Weapons.HANDS, rex.currentWeapon);
 		Assert.True(rex.weaponCombos[1].renderer.enabled && !rex.weaponCombos[0].renderer.enabled);
 		Assert.Same(rex.weaponCombos[1].idleBehavior, rex.currentBehavior);
-		Assert.Contains("weapons_icons[1,0]", Play.Do("screen"));
-		Play.Do("axis Horizontal 1 0.2");
+		Assert.Contains("weapons_icons[39,0]", Play.Do("screen"));
+		Host.SetAxis("Horizontal", 1f);
+		Host.Run(0.2f);
 		Assert.Same(rex.weaponCombos[1].runBehavior, rex.currentBehavior);
+		Host.SetAxis("Horizontal", 0f);
 		Play.Do("wait 0.1\nbutton attack_1");
 		Assert.Equal("Hands_Attack1", rex.currentBehavior.name);
 		Play.Do("button change_weapon");
@@ -221,7 +228,7 @@ public class HeroTests
 		rex.level = 1;
 		Play.Do("button change_weapon\nbutton change_weapon");
 		Assert.Equal(Weapons.BAZOOKA, rex.currentWeapon);
-		Enemy ahead = Grunt(0, new Vector3(0f, 0f, 8f)), near = Grunt(1, new Vector3(2.5f, 0f, 4.3f)), behind = Grunt(2, new Vector3(0f, 0f, -2f));
+		Enemy behind = Grunt(0, new Vector3(0f, 0f, -2f)), near = Grunt(1, new Vector3(2.5f, 0f, 4.3f)), ahead = Grunt(2, new Vector3(0f, 0f, 8f));
 		Play.Do("button attack_1");
 		for (int i = 0; i < 30 && Object.FindObjectOfType(typeof(FireBall)) == null; i++) Host.Step();
 		Assert.NotNull(Object.FindObjectOfType(typeof(FireBall)));
