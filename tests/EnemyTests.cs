@@ -334,9 +334,14 @@ public class EnemyTests
 		Assert.Contains(red, a => a < 0.4f);
 		Assert.Equal(left * 166f, Play.Drawn("level_barra_life").Single().rect.width, 0);
 
+		// Dying on another weapon: HeroDead cycles back to the sword and the hero stays dead.
+		Hero.it.level = 1;
+		Play.Do("button change_weapon");
+		Assert.Equal(Weapons.HANDS, ((Rex)Hero.it).currentWeapon);
 		Hero.it.energy = 0.01f;
 		Assert.True(RunUntil(() => Game.it.state == GameStates.GAME_OVER, 20f));
 		Assert.Equal(HeroStates.DEAD, Hero.it.state);
+		Assert.Equal(Weapons.SWORD, ((Rex)Hero.it).currentWeapon);
 		Assert.Contains(STAT + "200, 120)", Host.printed);
 		Play.Do("wait 2");
 		Assert.Equal("000120", Digits(315));
