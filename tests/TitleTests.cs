@@ -41,6 +41,10 @@ public class TitleTests
 		Assert.Contains(Play.Drawn("blackdot"), i => i.rect.width == Screen.width);
 		Intro intro = (Intro)Object.FindObjectOfType(typeof(Intro));
 		Assert.True(intro.cameras[0].camera.enabled);
+		// The second phrase follows the first after its length (or its timeToNext).
+		while (Play.Printed("Sound: intro_").Count < 2) Host.Step();
+		DialogPhrase first = intro.dialogs.Select(d => d.phrases[0]).Single(p => Play.Printed("Sound: intro_")[0].StartsWith("Sound: " + p.audio.name + " "));
+		Assert.InRange(Time.time, first.audio.length, first.audio.length + 0.1f);
 		Play.Do("wait 6");
 		Assert.False(intro.cameras[0].camera.enabled);
 		Assert.True(intro.cameras[1].camera.enabled);
