@@ -58,7 +58,6 @@ namespace UnityEngine
 			m_curves.Add(new KeyValuePair<string, AnimationCurve>(p_relativePath + ":" + p_propertyName, p_curve));
 		}
 
-		public float frameRate = 60f;
 		public WrapMode wrapMode = WrapMode.Default;
 		public float length { get { return m_length; } }
 

@@ -123,11 +123,9 @@ namespace UnityEngine
 		public float stepOffset = 0.3f;
 
 		CollisionFlags m_flags;
-		Vector3 m_velocity;
 
 		public CollisionFlags collisionFlags { get { return m_flags; } }
 		public bool isGrounded { get { return (m_flags & CollisionFlags.Below) != 0; } }
-		public Vector3 velocity { get { return m_velocity; } }
 
 		internal override Shape WorldShape() { return CapsuleShape(center, radius, height, 1, true); }
 
@@ -179,7 +177,6 @@ namespace UnityEngine
 			moved.y = dy;
 
 			t.position = start + moved;
-			m_velocity = Time.deltaTime > 0f ? moved / Time.deltaTime : Vector3.zero;
 			m_flags = flags;
 			return flags;
 		}

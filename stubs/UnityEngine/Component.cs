@@ -13,7 +13,6 @@ namespace UnityEngine
 		public Transform transform { get { return m_gameObject.transform; } }
 		public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
 		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
-		public bool CompareTag(string p_tag) { return m_gameObject.tag == p_tag; }
 
 		public Animation animation { get { return m_gameObject.animation; } }
 		public AudioSource audio { get { return m_gameObject.audio; } }
@@ -25,11 +24,7 @@ namespace UnityEngine
 
 		public Component GetComponent(Type p_type) { return m_gameObject.GetComponent(p_type); }
 		public T GetComponent<T>() where T : Component { return m_gameObject.GetComponent<T>(); }
-		public Component GetComponent(string p_type) { return m_gameObject.GetComponent(p_type); }
 		public Component[] GetComponents(Type p_type) { return m_gameObject.GetComponents(p_type); }
-		public T[] GetComponents<T>() where T : Component { return m_gameObject.GetComponents<T>(); }
-		public Component GetComponentInChildren(Type p_type) { return m_gameObject.GetComponentInChildren(p_type); }
-		public T GetComponentInChildren<T>() where T : Component { return m_gameObject.GetComponentInChildren<T>(); }
 		public Component[] GetComponentsInChildren(Type p_type) { return m_gameObject.GetComponentsInChildren(p_type); }
 		public Component[] GetComponentsInChildren(Type p_type, bool p_includeInactive) { return m_gameObject.GetComponentsInChildren(p_type, p_includeInactive); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return m_gameObject.GetComponentsInChildren<T>(); }
@@ -67,7 +62,6 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator p_routine) { return Host.StartCoroutine(this, p_routine); }
 		public Coroutine StartCoroutine(string p_method) { return StartCoroutine(p_method, null); }
@@ -76,10 +70,6 @@ namespace UnityEngine
 			object r = Host.Invoke(this, p_method, p_value);
 			return r is IEnumerator ? StartCoroutine((IEnumerator)r) : null;
 		}
-		public void StopCoroutine(string p_method) { Host.StopCoroutines(this, p_method); }
-		public void StopAllCoroutines() { Host.StopCoroutines(this, null); }
-
-		public static void print(object p_message) { Debug.Log(p_message); }
 	}
 
 	public class YieldInstruction { }
@@ -98,7 +88,5 @@ namespace UnityEngine
 		internal float m_seconds;
 		public WaitForSeconds(float p_seconds) { m_seconds = p_seconds; }
 	}
-
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 }

@@ -39,14 +39,13 @@ namespace UnityEngine
 
 	public class GUIContent
 	{
-		string m_text = "", m_tooltip = "";
+		string m_text = "";
 
 		public GUIContent() { }
 		public GUIContent(string p_text) { text = p_text; }
 
 		public string text { get { return m_text; } set { m_text = value ?? ""; } }
 		public Texture image { get; set; }
-		public string tooltip { get { return m_tooltip; } set { m_tooltip = value ?? ""; } }
 	}
 
 	public class RectOffset

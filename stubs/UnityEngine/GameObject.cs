@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> m_components = new List<Component>();
 		internal bool m_active = true;
-		internal bool m_keepOnLoad;
 		internal bool m_asset;
 		string m_name;
 		Transform m_transform;
@@ -46,7 +45,6 @@ namespace UnityEngine
 			foreach (Transform child in m_transform.m_children.ToArray()) child.gameObject.SetActiveRecursively(p_state);
 		}
 
-		public bool CompareTag(string p_tag) { return tag == p_tag; }
 
 		#region components
 		public Component AddComponent(Type p_type)
@@ -64,10 +62,6 @@ namespace UnityEngine
 			return c;
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(string p_className)
-		{
-			return AddComponent(Host.FindType(p_className));
-		}
 
 		public Component GetComponent(Type p_type)
 		{
@@ -75,27 +69,12 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-		public Component GetComponent(string p_type) { Type t = Host.FindType(p_type); return t == null ? null : GetComponent(t); }
 
 		public Component[] GetComponents(Type p_type)
 		{
 			return m_components.FindAll(c => !c.m_destroyed && p_type.IsInstanceOfType(c)).ToArray();
 		}
-		public T[] GetComponents<T>() where T : Component { return Array.ConvertAll(GetComponents(typeof(T)), c => (T)c); }
 
-		public Component GetComponentInChildren(Type p_type)
-		{
-			if (!m_active) return null;
-			Component c = GetComponent(p_type);
-			if (c != null) return c;
-			foreach (Transform child in m_transform.m_children)
-			{
-				c = child.gameObject.GetComponentInChildren(p_type);
-				if (c != null) return c;
-			}
-			return null;
-		}
-		public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
 
 		public Component[] GetComponentsInChildren(Type p_type) { return GetComponentsInChildren(p_type, false); }
 		public Component[] GetComponentsInChildren(Type p_type, bool p_includeInactive)
@@ -150,13 +129,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		public void SendMessageUpwards(string p_method, object p_value, SendMessageOptions p_options)
-		{
-			bool found = false;
-			for (Transform t = m_transform; t != null; t = t.parent) found |= Host.Send(t.gameObject, p_method, p_value);
-			if (!found && p_options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessageUpwards " + p_method + " has no receiver! (" + m_name + ")");
-		}
 		#endregion
 
 		#region finding
@@ -171,9 +143,6 @@ namespace UnityEngine
 			}
 			return Host.Objects().Find(g => g.active && g.name == p_name);
 		}
-		public static GameObject FindWithTag(string p_tag) { return FindGameObjectWithTag(p_tag); }
-		public static GameObject FindGameObjectWithTag(string p_tag) { return Host.Objects().Find(g => g.active && g.tag == p_tag); }
-		public static GameObject[] FindGameObjectsWithTag(string p_tag) { return Host.Objects().FindAll(g => g.active && g.tag == p_tag).ToArray(); }
 		#endregion
 	}
 

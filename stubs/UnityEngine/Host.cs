@@ -46,7 +46,7 @@ namespace UnityEngine
 				if (p_level is int ? l.Key == (int)p_level : l.Value.Key == (string)p_level) index = l.Key;
 			if (index < 0) { Debug.LogError("Level '" + p_level + "' couldn't be loaded"); return; }
 			foreach (GameObject go in s_objects.ToArray())
-				if (go.transform.parent == null && !go.m_keepOnLoad && !go.m_destroyed) DestroyNow(go);
+				if (go.transform.parent == null && !go.m_destroyed) DestroyNow(go);
 			s_destroyQueue.Clear();
 			Application.loadedLevel = index;
 			Application.loadedLevelName = s_levels[index].Key;
@@ -218,7 +218,7 @@ namespace UnityEngine
 				else if (c.m_awoken)
 				{
 					if (c is Behaviour && ((Behaviour)c).m_enabled) Call(c, "OnDisable", null);
-					StopCoroutines(c as MonoBehaviour, null);
+					StopCoroutines(c as MonoBehaviour);
 				}
 			}
 		}
@@ -266,7 +266,7 @@ namespace UnityEngine
 				Call(p_c, "OnDestroy", null);
 			}
 			p_c.m_destroyed = true;
-			StopCoroutines(p_c as MonoBehaviour, null);
+			StopCoroutines(p_c as MonoBehaviour);
 		}
 		#endregion
 
@@ -327,16 +327,6 @@ namespace UnityEngine
 			string where = p_e.StackTrace == null ? "" : p_e.StackTrace.Split('\n')[0].Trim();
 			Debug.LogError(p_e.GetType().Name + ": " + p_e.Message + " " + where);
 		}
-
-		internal static Type FindType(string p_name)
-		{
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type t = a.GetType(p_name) ?? a.GetType("UnityEngine." + p_name);
-				if (t != null) return t;
-			}
-			return null;
-		}
 		#endregion
 
 		#region coroutines
@@ -348,13 +338,12 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour p_owner, string p_method)
+		internal static void StopCoroutines(MonoBehaviour p_owner)
 		{
 			if (p_owner == null) return;
 			foreach (Coroutine co in s_coroutines.ToArray())
 			{
 				if (!ReferenceEquals(co.m_owner, p_owner)) continue;
-				if (p_method != null && !co.m_routine.GetType().Name.Contains("<" + p_method + ">")) continue;
 				co.m_done = true;
 				s_coroutines.Remove(co);
 			}
@@ -400,7 +389,7 @@ namespace UnityEngine
 		static bool Serialized(FieldInfo p_f)
 		{
 			if (p_f.IsStatic || p_f.IsInitOnly || p_f.IsLiteral || p_f.IsNotSerialized) return false;
-			if (!p_f.IsPublic && p_f.GetCustomAttributes(typeof(SerializeField), true).Length == 0) return false;
+			if (!p_f.IsPublic) return false;
 			return SerializableType(p_f.FieldType);
 		}
 

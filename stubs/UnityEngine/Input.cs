@@ -43,9 +43,7 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode p_key) { return Held(Key(p_key)); }
 		public static bool GetKeyDown(KeyCode p_key) { return Down(Key(p_key)); }
 		public static bool GetKeyUp(KeyCode p_key) { return Up(Key(p_key)); }
-		public static bool anyKeyDown { get { foreach (string k in s_now) if (!s_before.Contains(k)) return true; return false; } }
 
-		public static bool GetButton(string p_button) { return Held("button:" + p_button); }
 		public static bool GetButtonDown(string p_button) { return Down("button:" + p_button); }
 		public static bool GetButtonUp(string p_button) { return Up("button:" + p_button); }
 

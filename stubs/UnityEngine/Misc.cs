@@ -83,17 +83,11 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
 	public sealed class HideInInspector : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
-
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute
 	{
 		public AddComponentMenu(string p_menuName) { }
 	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class ExecuteInEditMode : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute

@@ -35,12 +35,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object p_o) { Destroy(p_o, 0f); }
 		public static void Destroy(Object p_o, float p_t) { if (!IsNull(p_o)) Host.QueueDestroy(p_o, p_t); }
-		public static void DestroyImmediate(Object p_o) { if (!IsNull(p_o)) Host.DestroyNow(p_o); }
-		public static void DontDestroyOnLoad(Object p_o)
-		{
-			GameObject go = p_o as GameObject ?? (p_o as Component)?.gameObject;
-			if (go != null) go.transform.root.gameObject.m_keepOnLoad = true;
-		}
 
 		public static Object Instantiate(Object p_original) { return Host.Clone(p_original, null, null); }
 		public static Object Instantiate(Object p_original, Vector3 p_position, Quaternion p_rotation)
@@ -65,7 +59,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 	}
-
 	[Flags]
 	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
 }

@@ -76,26 +76,21 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		internal Vector3 m_point, m_normal;
-		internal Collider m_this, m_other;
 		public Vector3 point { get { return m_point; } }
 		/// <summary>Points out of the other collider, toward this one.</summary>
 		public Vector3 normal { get { return m_normal; } }
-		public Collider thisCollider { get { return m_this; } }
-		public Collider otherCollider { get { return m_other; } }
 	}
 
 	public class Collision
 	{
 		internal Collider m_collider;
 		internal Rigidbody m_rigidbody;
-		internal Vector3 m_relativeVelocity;
 		internal ContactPoint[] m_contacts;
 
 		public Collider collider { get { return m_collider; } }
 		public Rigidbody rigidbody { get { return m_rigidbody; } }
 		public GameObject gameObject { get { return m_collider != null ? m_collider.gameObject : null; } }
 		public Transform transform { get { return m_rigidbody != null ? m_rigidbody.transform : m_collider != null ? m_collider.transform : null; } }
-		public Vector3 relativeVelocity { get { return m_relativeVelocity; } }
 		public ContactPoint[] contacts { get { return m_contacts; } }
 	}
 
@@ -393,9 +388,8 @@ namespace UnityEngine
 						messages.Add(Message("OnTrigger" + phase, b, rb, a));
 						continue;
 					}
-					Vector3 va = Velocity(a, ra), vb = Velocity(b, rb);
-					messages.Add(Message("OnCollision" + phase, a, ra, Hit(b, rb, a, va - vb, point, normal)));
-					messages.Add(Message("OnCollision" + phase, b, rb, Hit(a, ra, b, vb - va, point, -normal)));
+					messages.Add(Message("OnCollision" + phase, a, ra, Hit(b, rb, point, normal)));
+					messages.Add(Message("OnCollision" + phase, b, rb, Hit(a, ra, point, -normal)));
 					if (depth > 0f) Separate(cols, shapes, bodies, ra, rb, normal, depth);
 				}
 			foreach (Pair gone in s_touching.Values) Exit(gone, messages);
@@ -433,18 +427,12 @@ namespace UnityEngine
 			}
 		}
 
-		static Vector3 Velocity(Collider p_c, Rigidbody p_rb)
-		{
-			if (p_c is CharacterController) return ((CharacterController)p_c).velocity;
-			return p_rb != null ? p_rb.velocity : Vector3.zero;
-		}
-
-		static Collision Hit(Collider p_other, Rigidbody p_otherRb, Collider p_this, Vector3 p_relative, Vector3 p_point, Vector3 p_normal)
+		static Collision Hit(Collider p_other, Rigidbody p_otherRb, Vector3 p_point, Vector3 p_normal)
 		{
 			ContactPoint[] contacts = !float.IsNaN(p_point.x) && p_normal != Vector3.zero
-				? new[] { new ContactPoint { m_point = p_point, m_normal = p_normal, m_this = p_this, m_other = p_other } }
+				? new[] { new ContactPoint { m_point = p_point, m_normal = p_normal } }
 				: new ContactPoint[0];
-			return new Collision { m_collider = p_other, m_rigidbody = p_otherRb, m_relativeVelocity = p_relative, m_contacts = contacts };
+			return new Collision { m_collider = p_other, m_rigidbody = p_otherRb, m_contacts = contacts };
 		}
 
 		static KeyValuePair<string, object[]> Message(string p_method, Collider p_to, Rigidbody p_toRb, object p_value)

@@ -13,7 +13,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000f;
 		public float depth;
 
@@ -74,7 +73,6 @@ namespace UnityEngine
 		public float minEmission = 50f, maxEmission = 50f;
 		public float minEnergy = 3f, maxEnergy = 3f;
 
-		public int particleCount { get { return m_particles.Count; } }
 
 		static float Between(float p_min, float p_max) { return p_min + (float)s_random.NextDouble() * (p_max - p_min); }
 
@@ -82,7 +80,6 @@ namespace UnityEngine
 		public void Emit() { Emit(Mathf.RoundToInt(Between(minEmission, maxEmission))); }
 		public void Emit(int p_count) { for (int i = 0; i < p_count; i++) m_particles.Add(Between(minEnergy, maxEnergy)); }
 
-		public void ClearParticles() { m_particles.Clear(); m_owed = 0; }
 
 		/// <summary>Runs the emitter p_seconds ahead, a frame at a time.</summary>
 		public void Simulate(float p_seconds)

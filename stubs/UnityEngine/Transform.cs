@@ -45,7 +45,6 @@ namespace UnityEngine
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int p_index) { return m_children[p_index]; }
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
-		public void DetachChildren() { foreach (Transform c in m_children.ToArray()) c.parent = null; }
 		public bool IsChildOf(Transform p_parent)
 		{
 			for (Transform t = this; t != null; t = t.m_parent) if (t == p_parent) return true;
@@ -64,7 +63,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string p_name) { return Find(p_name); }
 		#endregion
 
 		#region world values
@@ -111,7 +109,6 @@ namespace UnityEngine
 		public Vector3 InverseTransformPoint(float p_x, float p_y, float p_z) { return InverseTransformPoint(new Vector3(p_x, p_y, p_z)); }
 		public Vector3 TransformDirection(Vector3 p_direction) { return rotation * p_direction; }
 		public Vector3 TransformDirection(float p_x, float p_y, float p_z) { return TransformDirection(new Vector3(p_x, p_y, p_z)); }
-		public Vector3 InverseTransformDirection(Vector3 p_direction) { return Quaternion.Inverse(rotation) * p_direction; }
 
 		public void LookAt(Transform p_target) { LookAt(p_target.position, Vector3.up); }
 		public void LookAt(Transform p_target, Vector3 p_worldUp) { LookAt(p_target.position, p_worldUp); }
@@ -122,35 +119,6 @@ namespace UnityEngine
 			if (dir.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(dir, p_worldUp);
 		}
 
-		public void Rotate(Vector3 p_eulerAngles) { Rotate(p_eulerAngles, Space.Self); }
-		public void Rotate(Vector3 p_eulerAngles, Space p_relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(p_eulerAngles);
-			if (p_relativeTo == Space.Self) localRotation = localRotation * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(float p_x, float p_y, float p_z) { Rotate(new Vector3(p_x, p_y, p_z), Space.Self); }
-		public void Rotate(float p_x, float p_y, float p_z, Space p_relativeTo) { Rotate(new Vector3(p_x, p_y, p_z), p_relativeTo); }
-		public void Rotate(Vector3 p_axis, float p_angle) { Rotate(p_axis, p_angle, Space.Self); }
-		public void Rotate(Vector3 p_axis, float p_angle, Space p_relativeTo)
-		{
-			if (p_relativeTo == Space.Self) localRotation = localRotation * Quaternion.AngleAxis(p_angle, p_axis);
-			else rotation = Quaternion.AngleAxis(p_angle, p_axis) * rotation;
-		}
-		public void RotateAround(Vector3 p_point, Vector3 p_axis, float p_angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(p_angle, p_axis);
-			position = p_point + q * (position - p_point);
-			rotation = q * rotation;
-		}
-
-		public void Translate(Vector3 p_translation) { Translate(p_translation, Space.Self); }
-		public void Translate(Vector3 p_translation, Space p_relativeTo)
-		{
-			position += p_relativeTo == Space.Self ? TransformDirection(p_translation) : p_translation;
-		}
-		public void Translate(float p_x, float p_y, float p_z) { Translate(new Vector3(p_x, p_y, p_z), Space.Self); }
-		public void Translate(float p_x, float p_y, float p_z, Space p_relativeTo) { Translate(new Vector3(p_x, p_y, p_z), p_relativeTo); }
 		#endregion
 
 		internal override void CopyFrom(Component p_source, Func<object, object> p_remap)

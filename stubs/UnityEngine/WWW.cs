@@ -1,7 +1,6 @@
 // Part of the plain stand-in for the Unity 3.x engine: WWW. The stand-in has no network: a request is done at once
-// and brings nothing (empty text, no error, a blank texture named after the url's last path part).
+// and brings nothing (a blank texture named after the url's last path part).
 using System;
-using System.Net;
 
 namespace UnityEngine
 {
@@ -12,8 +11,6 @@ namespace UnityEngine
 		public WWW(string p_url) { m_url = p_url ?? ""; }
 
 		public bool isDone { get { return true; } }
-		public string text { get { return ""; } }
-		public string error { get { return null; } }
 
 		/// <summary>A new texture on each read, as Unity: blank, 8x8 (Unity's size for data that isn't an image).</summary>
 		public Texture2D texture
@@ -34,9 +31,6 @@ namespace UnityEngine
 			path = path.TrimEnd('/');
 			return path.Substring(path.LastIndexOf('/') + 1);
 		}
-
-		/// <summary>Form encoding: a space becomes '+', other reserved characters %XX.</summary>
-		public static string EscapeURL(string p_s) { return WebUtility.UrlEncode(p_s); }
 
 		public static string UnEscapeURL(string p_s) { return p_s == null ? null : Uri.UnescapeDataString(p_s.Replace('+', ' ')); }
 	}
