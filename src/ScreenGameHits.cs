@@ -186,6 +186,8 @@ public class ScreenGameHits : GUIContainer {
 
             // Moves the label back to its off-position so Show can slide it in to 73 again.
             _spriteTextHits.x = 200;
+            _spriteTextStats.alpha = 0;
+            _spriteTextStats.texture = GUIManager.GetTexture("spAmazing");
 
             alpha=1;
 

@@ -43,6 +43,32 @@ public class HudTests
 	}
 
 	[Fact]
+	public void Help_AfterTheWindowsOwnExitOpensOnThatPress()
+	{
+		Play.Level(1);
+		Play.Do("wait 10.5\nclick 903 46\nwait 1\nclick 782 158\nwait 1\nclick 903 46\nwait 1");
+		Assert.Equal(0.001f, Time.timeScale);
+		Assert.NotEmpty(Play.Drawn("instructions_content0"));
+	}
+
+	[Fact]
+	public void Hits_ANewComboAfterTheHideStartsWithoutTheOldPraise()
+	{
+		Play.Level(1);
+		Play.Do("wait 11");
+		for (int i = 0; i < 21; i++) Game.it.HitCount();
+		Play.Do("wait 0.5");
+		Assert.NotEmpty(Play.Drawn("spGreat"));
+		Play.Do("wait 21");
+		for (int i = 0; i < 3; i++) Game.it.HitCount();
+		Play.Do("wait 0.5");
+		Assert.DoesNotContain(ScreenRecord.lastFrame, d => d.what.StartsWith("sp") && d.alpha > 0.01f);
+		for (int i = 3; i < 15; i++) Game.it.HitCount();
+		Play.Do("wait 0.5");
+		Assert.NotEmpty(Play.Drawn("spAmazing"));
+	}
+
+	[Fact]
 	public void Achievements_TheFakeAwardIsAskedOfThePageAndTheAwardShows()
 	{
 		Play.Level(1);
