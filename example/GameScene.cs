@@ -22,7 +22,6 @@ public static class GameScene
 		new GameObject("AchievementManager").AddComponent<AchievementManager>();
 		new GameObject("TesteAchievement").AddComponent<TesteAchievement>();
 		new GameObject("GUIPlacer").AddComponent<GUIPlacer>();
-		if (p_proto) new GameObject("ProtoGUI").AddComponent<ProtoGUI>();
 		Sounds();
 
 		// Rex, then the game camera (follows him in IN_GAME; its collider and kinematic body meet VanKleiss's ForceField),
@@ -48,6 +47,8 @@ public static class GameScene
 		game.gameCamera = arena;
 		HeroScene.AttackCameras(rex, mainCam);
 		game.lifePowerUp = EnemyScene.Build(rex);
+		// ProtoGUI after Rex, so that its HUD calls land after Hero.Start's own (level 0)
+		if (p_proto) new GameObject("ProtoGUI").AddComponent<ProtoGUI>();
 
 		// arena walls on the obstacle layer (FollowPath's line of sight) at the sides (spawn points outside) and the back
 		// (DeathTrigger behind); ArenaLimit is the front edge; enemies and fireballs ignore them (Enemy.cs, FireBall.cs)

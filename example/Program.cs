@@ -16,7 +16,11 @@ public static class Program
 		{
 			if (line.Trim().Length == 0) continue;
 			Console.WriteLine("> " + line);
-			Console.WriteLine(Command(line));
+			try { Console.WriteLine(Command(line)); }
+			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+			{
+				Console.WriteLine("cannot read \"" + line.Trim() + "\": " + (e is IndexOutOfRangeException ? "too few words" : e.Message));
+			}
 		}
 	}
 

@@ -74,7 +74,8 @@ public static class Scenes
 		return s + " enemies " + Enemies().Count;
 	}
 
-	/// <summary>The `state` command: the game state, the hero, the enemies and the score.</summary>
+	/// <summary>The `state` command: the game state, the hero, the enemies and the score (positions from the engine's
+	/// transform: the scripts' own transform field is set in their Start).</summary>
 	public static string State()
 	{
 		if (Application.loadedLevelName != "game" || Game.it == null) return Line();
@@ -82,9 +83,9 @@ public static class Scenes
 		Rex rex = Hero.it as Rex;
 		if (rex != null)
 			lines.Add("hero " + rex.state + " energy " + rex.energy.ToString("0.00") + " level " + rex.level + " special "
-				+ rex.specialBar.ToString("0.00") + " weapon " + rex.currentWeapon + " at " + rex.transform.position);
+				+ rex.specialBar.ToString("0.00") + " weapon " + rex.currentWeapon + " at " + ((Component)rex).transform.position);
 		foreach (Enemy e in Enemies())
-			lines.Add("enemy " + e.name + " " + e.type + " energy " + e.energy.ToString("0.00") + " at " + e.transform.position);
+			lines.Add("enemy " + e.name + " " + e.type + " energy " + e.energy.ToString("0.00") + " at " + ((Component)e).transform.position);
 		if (ScoreManager.it != null) lines.Add("score " + ScoreManager.it.score);
 		if (EnemiesManager.it != null)
 			lines.Add("killed " + EnemiesManager.it.totalKilledEnemies + " in round " + EnemiesManager.it.enemiesKilledInRound

@@ -236,9 +236,15 @@ public class EnemyTests
 	}
 
 	[Fact]
-	public void VanKleiss_NextTreesRiseCameraPulled_OnlyHisDefeatSendsTheStat()
+	public void VanKleiss_OutOfReachUntilCalled_NextTreesRiseCameraPulled_OnlyHisDefeatSendsTheStat()
 	{
 		InGame();
+		// where he would stand in the arena, in front of Rex: neither a blow nor a fireball reaches him before his call
+		Hero.it.position = new Vector3(4f, 0f, 7.2f);
+		Hero.it.transform.rotation = Quaternion.identity;
+		((Rex)Hero.it).level = 1;
+		Play.Do("button attack_1\nwait 1\nbutton change_weapon\nbutton change_weapon\nbutton attack_1\nwait 1");
+		Assert.Equal(1f, ((Enemy)Object.FindObjectOfType(typeof(VanKleiss))).energy);
 		var m = EnemiesManager.it;
 		m.vanKleissTime = true;
 		m.enemiesKilledInRound = m.enemiesToKillPerRound;
