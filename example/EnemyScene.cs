@@ -125,18 +125,18 @@ public static class EnemyScene
 		wolf.portalLight = Scenes.Child(wolfPortal, "PortalLight");
 		wolf.portalLight.active = false;
 
-		// VanKleiss: rides the main tree, which waits far behind the back wall, out of reach of Rex and his fireballs (60
-		// units), until the trees' clip brings it in (its first half second; played backwards when he is beaten, it takes him
-		// away at its end); enters when the trees rise, pulls the camera with his atractor, leaves over the back wall (he
-		// passes the walls like the evos)
+		// VanKleiss: rides the main tree, which waits high above the arena, out of reach of Rex's blows and fireballs, until
+		// the trees' clip brings it down (its first fifth of a second; played backwards when he is beaten, it lifts away at the
+		// clip's end, and he drops back if he has not left); enters when the trees rise, pulls the camera with his atractor,
+		// leaves over the back wall (he passes the walls like the evos)
 		GameObject trees = new GameObject("Trees");
 		Animation treesAnim = trees.AddComponent<Animation>();
 		treesAnim.playAutomatically = false;
 		AnimationClip treesClip = AnimationClip.Create("Take 001", 4f);
-		treesClip.SetCurve("MainTree", typeof(Transform), "localPosition.z", Curve(0f, 100f, 0.5f, 9f));
+		treesClip.SetCurve("MainTree", typeof(Transform), "localPosition.y", Curve(0f, 30f, 0.2f, 0f));
 		treesAnim.AddClip(treesClip, "Take 001");
 		GameObject mainTree = Scenes.Child(trees, "MainTree");
-		mainTree.transform.position = new Vector3(4f, 0f, 100f);
+		mainTree.transform.position = new Vector3(4f, 30f, 9f);
 		GameObject treeWall = Scenes.Child(trees, "TreeWall");
 		treeWall.transform.position = new Vector3(0f, -3f, 10f);
 		treeWall.AddComponent<BoxCollider>().size = new Vector3(38f, 3f, 0.5f);
@@ -161,7 +161,7 @@ public static class EnemyScene
 		force.force = 1.5f;
 		force.rotationInfluence = new Vector3(1f, 0f, 0f);
 		van.atractor.active = false;
-		Place(Go(van), new Vector3(4f, 0f, 99.5f), 180f);
+		Place(Go(van), new Vector3(4f, 30f, 8.5f), 180f);
 		van.enterCamera = EnterCamera(Go(van));
 		Vector3[] treeSpots = { new Vector3(-15f, 0f, 9f), new Vector3(15f, 0f, 9f), new Vector3(-16f, 0f, -6f), new Vector3(16f, 0f, -6f) };
 		for (int i = 0; i < treeSpots.Length; i++) Tree("Tree" + (i + 1), treeSpots[i], bomb, ragdoll, 3f + 1.3f * i);
