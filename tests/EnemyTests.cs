@@ -194,6 +194,19 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void Bodies_RexRunningStraightAtTheWaitingWolfsCentreSlidesPastIt()
+	{
+		InGame();
+		Calm();
+		var wolf = (Wolf)Object.FindObjectOfType(typeof(Wolf));
+		Vector3 at = wolf.position;
+		Hero.it.position = at + new Vector3(4f, 0f, 0f);
+		Play.Do("axis Horizontal -1 1.5");
+		Assert.True(Hero.it.position.x < at.x - 2f, Hero.it.position.ToString());
+		Assert.Equal(at, wolf.position);
+	}
+
+	[Fact]
 	public void Wolf_AtQuotaOnAClearField_CappedDamage_RunsAway_WavesResume()
 	{
 		InGame();

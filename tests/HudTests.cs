@@ -8,7 +8,7 @@ public class HudTests
 	/// <summary>The six digit cells of the points sheet (31 px each) drawn on a row.</summary>
 	static string Digits(float p_y)
 	{
-		return string.Concat(ScreenRecord.lastFrame.Where(i => i.what.StartsWith("points[") && i.rect.y == p_y)
+		return string.Concat(ScreenRecord.lastFrame.Where(i => i.what.StartsWith("points[") && System.Math.Abs(i.rect.y - p_y) < 0.01f)
 			.OrderBy(i => i.rect.x).Select(i => int.Parse(i.what.Split('[', ',')[1]) / 31));
 	}
 
@@ -95,13 +95,16 @@ public class HudTests
 	}
 
 	[Fact]
-	public void Placer_DragsAPlacedElementAndLogsItsPosition()
+	public void Placer_AfterPlayAgainDragsTheNewLevelsElementAndLogsItsPosition()
 	{
 		Play.Level(1, true);
-		Play.Do("wait 2\ndrag 470 320 400 300");
-		var logs = Host.printed.Where(l => l.Contains(" = new Vector2(")).ToList();
+		Play.Do("wait 2\nclick 480 435\nwait 2.5");
+		Assert.Single(Host.printed, l => l.Contains("PLACER POSITIONS"));	// the old level's list, dumped as it unloads
+		int before = Host.printed.Count;
+		Play.Do("drag 470 325 570 225");
+		var logs = Host.printed.Skip(before).Where(l => l.Contains(" = new Vector2(")).ToList();
 		Assert.EndsWith("(-18, 15)", logs.First());
-		Assert.EndsWith("(-88, -5)", logs.Last());
-		Assert.Equal("787487", Digits(295));
+		Assert.EndsWith("(82, -85)", logs.Last());
+		Assert.Equal("787487", Digits(215));
 	}
 }

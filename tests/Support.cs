@@ -12,8 +12,6 @@ public static class Play
 	public static void Level(int p_level, bool p_proto = false)
 	{
 		Host.echo = false;
-		// GUIPlacer's list is static: switching its object off dumps and clears it, as the game's own way.
-		foreach (GUIPlacer placer in Object.FindObjectsOfType(typeof(GUIPlacer))) placer.gameObject.active = false;
 		GUIStage.stage = null;
 		GUIManager.screenGame = null;
 		Scenes.Start(p_level, p_proto);

@@ -135,9 +135,15 @@ namespace UnityEngine
 			Transform t = transform;
 			Vector3 start = t.position;
 			Bounds me = bounds;
-			List<Bounds> blockers = Physics.Blockers(this);
+			List<Bounds> blockers = new List<Bounds>();
 			CollisionFlags flags = CollisionFlags.None;
 			Vector3 moved = Vector3.zero;
+			foreach (Collider c in Physics.Blockers(this))
+			{
+				Bounds b = c.bounds;
+				if (c is CharacterController) p_motion = SlideRound(me, b, p_motion, ref flags);
+				else blockers.Add(b);
+			}
 
 			for (int axis = 0; axis < 3; axis += 2)
 			{
@@ -179,6 +185,25 @@ namespace UnityEngine
 			t.position = start + moved;
 			m_flags = flags;
 			return flags;
+		}
+
+		/// <summary>Another controller is a round body: of a motion that would make the two touch, only the part toward its
+		/// centre goes (up to the touch), the sideways part stays; a body pushed straight at the centre slides to its right.</summary>
+		Vector3 SlideRound(Bounds p_me, Bounds p_other, Vector3 p_motion, ref CollisionFlags p_flags)
+		{
+			if (p_other.max.y <= p_me.min.y + stepOffset || p_me.max.y <= p_other.min.y + c_skin) return p_motion;
+			Vector3 toward = p_other.center - p_me.center, flat = new Vector3(p_motion.x, 0f, p_motion.z);
+			toward.y = 0f;
+			float reach = p_me.extents.x + p_other.extents.x, distance = toward.magnitude, push;
+			if (distance < 1e-4f || (toward - flat).magnitude >= reach) return p_motion;
+			toward /= distance;
+			push = Vector3.Dot(flat, toward);
+			if (push <= 0f) return p_motion;
+			Vector3 side = flat - toward * push;
+			float least = 0.1f * flat.magnitude;
+			if (side.magnitude < least) side = new Vector3(toward.z, 0f, -toward.x) * least;
+			p_flags |= CollisionFlags.Sides;
+			return side + toward * Mathf.Clamp(distance - reach, 0f, push) + Vector3.up * p_motion.y;
 		}
 
 		/// <summary>The two boxes overlap in x and z (not only touching).</summary>

@@ -45,8 +45,7 @@ namespace UnityEngine
 			foreach (var l in s_levels)
 				if (p_level is int ? l.Key == (int)p_level : l.Value.Key == (string)p_level) index = l.Key;
 			if (index < 0) { Debug.LogError("Level '" + p_level + "' couldn't be loaded"); return; }
-			foreach (GameObject go in s_objects.ToArray())
-				if (go.transform.parent == null && !go.m_destroyed) DestroyNow(go);
+			Unload();
 			s_destroyQueue.Clear();
 			Application.loadedLevel = index;
 			Application.loadedLevelName = s_levels[index].Key;
@@ -79,7 +78,7 @@ namespace UnityEngine
 		/// <summary>Forgets the whole scene, kept objects too, and resets time and input.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in s_objects.ToArray()) if (!go.m_destroyed) DestroyNow(go);
+			Unload();
 			s_objects.Clear(); s_pendingAwake.Clear(); s_coroutines.Clear(); s_destroyQueue.Clear();
 			s_pendingLevel = null; s_fixedAccumulator = 0f; s_building = 0;
 			printed.Clear();
@@ -234,13 +233,24 @@ namespace UnityEngine
 			s_destroyQueue.Add(new KeyValuePair<Object, float>(p_o, Time.time + p_delay));
 		}
 
-		internal static void DestroyNow(Object p_o)
+		/// <summary>Destroys the scene as the engine does: every root object is switched off first, then OnDisable and
+		/// OnDestroy run for what was active.</summary>
+		static void Unload()
+		{
+			List<GameObject> roots = s_objects.FindAll(go => go.transform.parent == null && !go.m_destroyed);
+			List<bool> wasActive = roots.ConvertAll(go => go.m_active);
+			foreach (GameObject go in roots) go.m_active = false;
+			for (int i = 0; i < roots.Count; i++) if (!roots[i].m_destroyed) DestroyNow(roots[i], wasActive[i]);
+		}
+
+		internal static void DestroyNow(Object p_o, bool p_wasActive = false)
 		{
 			GameObject go = p_o as GameObject;
 			if (go != null)
 			{
+				bool active = go.m_active || p_wasActive;
 				foreach (Transform child in go.transform.m_children.ToArray()) DestroyNow(child.gameObject);
-				foreach (Component c in go.m_components.ToArray()) DestroyComponent(c);
+				foreach (Component c in go.m_components.ToArray()) DestroyComponent(c, active);
 				go.m_destroyed = true;
 				go.transform.SetParentKeepLocal(null);
 				s_objects.Remove(go);
@@ -250,17 +260,17 @@ namespace UnityEngine
 			if (comp != null)
 			{
 				if (comp is Transform) { DestroyNow(comp.m_gameObject); return; }
-				DestroyComponent(comp);
+				DestroyComponent(comp, comp.m_gameObject.m_active);
 				comp.m_gameObject.m_components.Remove(comp);
 				return;
 			}
 			p_o.m_destroyed = true;
 		}
 
-		static void DestroyComponent(Component p_c)
+		static void DestroyComponent(Component p_c, bool p_active)
 		{
 			if (p_c.m_destroyed) return;
-			if (p_c.m_awoken && p_c.m_gameObject.m_active)
+			if (p_c.m_awoken && p_active)
 			{
 				if (p_c is Behaviour && ((Behaviour)p_c).m_enabled) Call(p_c, "OnDisable", null);
 				Call(p_c, "OnDestroy", null);

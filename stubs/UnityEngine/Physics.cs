@@ -144,14 +144,14 @@ namespace UnityEngine
 		}
 
 		/// <summary>Bounds of the solid colliders that stop p_controller: not its own or its children's, not ignored.</summary>
-		internal static List<Bounds> Blockers(CharacterController p_controller)
+		internal static List<Collider> Blockers(CharacterController p_controller)
 		{
-			List<Bounds> list = new List<Bounds>();
+			List<Collider> list = new List<Collider>();
 			Transform own = p_controller.transform;
 			foreach (Collider c in Colliders())
 			{
 				if (c.isTrigger || c == p_controller || c.transform.IsChildOf(own) || Ignored(p_controller, c)) continue;
-				list.Add(c.bounds);
+				list.Add(c);
 			}
 			return list;
 		}
