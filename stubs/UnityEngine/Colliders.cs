@@ -129,7 +129,8 @@ namespace UnityEngine
 
 		internal override Shape WorldShape() { return CapsuleShape(center, radius, height, 1, true); }
 
-		/// <summary>Moves by p_motion one axis at a time (x, z, then y), stopped by solid colliders it does not ignore.</summary>
+		/// <summary>Moves by p_motion one axis at a time (x, z, then y), stopped by solid colliders it does not ignore; it slides
+		/// round other controllers.</summary>
 		public CollisionFlags Move(Vector3 p_motion)
 		{
 			Transform t = transform;
