@@ -66,9 +66,6 @@ public class EnemyTests
 		return go.GetComponent<Enemy>();
 	}
 
-	static string Digits(float p_y) => string.Concat(ScreenRecord.lastFrame.Where(i => i.what.StartsWith("points[") && i.rect.y == p_y)
-		.OrderBy(i => i.rect.x).Select(i => int.Parse(i.what.Split('[', ',')[1]) / 31));
-
 	// Waits until Rex is free to attack, then puts p_enemy right in front of him.
 	static void InFront(Enemy p_enemy)
 	{
@@ -100,7 +97,7 @@ public class EnemyTests
 		Assert.Single(Object.FindObjectsOfType(typeof(Ragdoll)));
 		Assert.Equal(20, ScoreManager.it.score);
 		Assert.NotEqual("20", typeof(ScoreManager).GetField("_score", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ScoreManager.it));
-		Assert.Equal("000020", Digits(45));
+		Assert.Equal("000020", Play.Digits(45));
 		Assert.Equal(0.15f, Hero.it.specialBar, 3);
 		Assert.Equal(1, Hero.it.level);
 		Assert.NotEmpty(Play.Drawn("Level 01"));
@@ -252,18 +249,18 @@ public class EnemyTests
 	public void VanKleiss_OutOfReachUntilCalled_NextTreesRiseCameraPulled_OnlyHisDefeatSendsTheStat()
 	{
 		InGame();
+		var van = (VanKleiss)Object.FindObjectOfType(typeof(VanKleiss));
 		// where he would stand in the arena, in front of Rex: neither a blow nor a fireball reaches him before his call
 		Hero.it.position = new Vector3(4f, 0f, 7.2f);
 		Hero.it.transform.rotation = Quaternion.identity;
 		((Rex)Hero.it).level = 1;
 		Play.Do("button attack_1\nwait 1\nbutton change_weapon\nbutton change_weapon\nbutton attack_1\nwait 1");
-		Assert.Equal(1f, ((Enemy)Object.FindObjectOfType(typeof(VanKleiss))).energy);
+		Assert.Equal(1f, van.energy);
 		var m = EnemiesManager.it;
 		m.vanKleissTime = true;
 		m.enemiesKilledInRound = m.enemiesToKillPerRound;
 		Evos().ForEach(e => e.Die());
 		Play.Do("wait 0.5");
-		var van = (VanKleiss)Object.FindObjectOfType(typeof(VanKleiss));
 		var cam = Game.it.gameCamera;
 		var anim = van.trees.animation;
 		Assert.True(anim.IsPlaying("Take 001") && anim["Take 001"].speed == 1f);
@@ -363,7 +360,7 @@ public class EnemyTests
 		Assert.Equal(Weapons.SWORD, ((Rex)Hero.it).currentWeapon);
 		Assert.Contains(STAT + "200, 120)", Host.printed);
 		Play.Do("wait 2");
-		Assert.Equal("000120", Digits(315));
+		Assert.Equal("000120", Play.Digits(315));
 		Assert.Single(Play.Printed("Sound: music_GameOverTrack"));
 		Assert.Equal(0f, SoundManager.it.mainTrack.source.volume);
 		Assert.NotEmpty(Evos());

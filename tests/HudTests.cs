@@ -5,13 +5,6 @@ using Xunit;
 /// <summary>Jobs 19-23: HUD buttons, sound, achievements, ProtoGUI and GUIPlacer.</summary>
 public class HudTests
 {
-	/// <summary>The six digit cells of the points sheet (31 px each) drawn on a row.</summary>
-	static string Digits(float p_y)
-	{
-		return string.Concat(ScreenRecord.lastFrame.Where(i => i.what.StartsWith("points[") && System.Math.Abs(i.rect.y - p_y) < 0.01f)
-			.OrderBy(i => i.rect.x).Select(i => int.Parse(i.what.Split('[', ',')[1]) / 31));
-	}
-
 	[Fact]
 	public void HudButtons_FullScreenHelpWithTheMovesListAndSound()
 	{
@@ -87,10 +80,10 @@ public class HudTests
 	{
 		Play.Level(1, true);
 		Play.Do("wait 0.5");
-		Assert.Equal("085212", Digits(45));
+		Assert.Equal("085212", Play.Digits(45));
 		Assert.Empty(Play.Drawn("gameOver_btPlayAgain_normal"));
 		Play.Do("wait 2");
-		Assert.Equal("787487", Digits(315));
+		Assert.Equal("787487", Play.Digits(315));
 		Assert.NotEmpty(Play.Drawn("gameOver_btPlayAgain_normal"));
 	}
 
@@ -105,6 +98,6 @@ public class HudTests
 		var logs = Host.printed.Skip(before).Where(l => l.Contains(" = new Vector2(")).ToList();
 		Assert.EndsWith("(-18, 15)", logs.First());
 		Assert.EndsWith("(82, -85)", logs.Last());
-		Assert.Equal("787487", Digits(215));
+		Assert.Equal("787487", Play.Digits(215));
 	}
 }

@@ -30,5 +30,12 @@ public static class Play
 		return ScreenRecord.lastFrame.Where(i => i.what == p_what && i.alpha > 0.01f).ToList();
 	}
 
+	/// <summary>The six digit cells of the points sheet (31 px each) drawn on a row.</summary>
+	public static string Digits(float p_y)
+	{
+		return string.Concat(ScreenRecord.lastFrame.Where(i => i.what.StartsWith("points[") && System.Math.Abs(i.rect.y - p_y) < 0.01f)
+			.OrderBy(i => i.rect.x).Select(i => int.Parse(i.what.Split('[', ',')[1]) / 31));
+	}
+
 	public static List<string> Printed(string p_start) { return Host.printed.Where(l => l.StartsWith(p_start)).ToList(); }
 }
