@@ -52,10 +52,10 @@ public class ScreenGameHits : GUIContainer {
         _isShowing = false;
         _showTime = 0;
 
-        // Runs every frame; _showTime is reset in SetHits, so only an idle gap of over 20 s
-        // triggers Hide.
+        // Runs every frame (children's UPDATEs bubble here too, so only the container's own one
+        // counts); _showTime is reset in SetHits, so only an idle gap of over 20 s triggers Hide.
         this.AddListener(GUIEventType.UPDATE, (GUIBaseEvent ev)=>{
-            if(_isShowing){
+            if(_isShowing && ev.target == this){
                 _showTime += GUIStage.stage.deltaTime;
                 if(_showTime > 20f){
                     this.Hide();

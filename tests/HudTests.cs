@@ -52,7 +52,9 @@ public class HudTests
 		for (int i = 0; i < 21; i++) Game.it.HitCount();
 		Play.Do("wait 0.5");
 		Assert.NotEmpty(Play.Drawn("spGreat"));
-		Play.Do("wait 21");
+		Play.Do("wait 10");
+		Assert.NotEmpty(Play.Drawn("spGreat"));	// the counter hides only after 20 s idle
+		Play.Do("wait 11");
 		for (int i = 0; i < 3; i++) Game.it.HitCount();
 		Play.Do("wait 0.5");
 		Assert.DoesNotContain(ScreenRecord.lastFrame, d => d.what.StartsWith("sp") && d.alpha > 0.01f);
