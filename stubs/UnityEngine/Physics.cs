@@ -143,7 +143,7 @@ namespace UnityEngine
 			return list;
 		}
 
-		/// <summary>Bounds of the solid colliders that stop p_controller: not its own or its children's, not ignored.</summary>
+		/// <summary>The solid colliders that stop p_controller: not its own or its children's, not ignored.</summary>
 		internal static List<Collider> Blockers(CharacterController p_controller)
 		{
 			List<Collider> list = new List<Collider>();
