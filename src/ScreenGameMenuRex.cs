@@ -137,7 +137,7 @@ public class ScreenGameMenuRex : GUIContainer
 			
 			// The flag is cleared first so only one blink is queued. The red bar reaches alpha 1
 			// in 0.1s and drops to 0.2 over the next 0.1s. Completion re-arms the flag, so
-			// blinking continues only while _isDying stays true.
+			// blinking continues only while _isDying stays true; after that it clears the red bar.
 			if(_isDying && _startRedBar) {
 				_startRedBar = false;
 				
@@ -149,6 +149,7 @@ public class ScreenGameMenuRex : GUIContainer
 											TweenEventType.COMPLETE, delegate(TweenEvent evt) 
 											{
 												_startRedBar = true;
+												if(!_isDying) _barraLifeMorrendo.alpha = 0;
 											});	
 			}
 			
@@ -197,11 +198,11 @@ public class ScreenGameMenuRex : GUIContainer
 									0.5f, CubicEase.Out );
 		}
 		
-		// Below 30% the red blink is armed. It is only armed when not already armed, so a running
+		// Below 30% the red blink is armed. It is only armed when not already dying, so a running
 		// cycle is not restarted. At 30% or more, _isDying is cleared and the loop stops after its
-		// current cycle.
+		// current cycle, which clears the red bar.
 		if(_lifeValue < 0.3f) {
-			if(!_startRedBar) {
+			if(!_isDying) {
 				_isDying = true;
 				_startRedBar = true;
 			}
@@ -219,10 +220,10 @@ public class ScreenGameMenuRex : GUIContainer
 		TweenManager.Add<Vector2>(_circleNewLevel, "scale", new Vector2(levelCircleValue, levelCircleValue),
 										0.4f, 0.0f, CubicEase.Out );
 
-		// A full circle starts the glow pulse and an empty one stops it. Values in between leave
-		// the pulse state as it was.
+		// A full circle starts the glow pulse (a running one is left to its cycle) and an empty one
+		// stops it. Values in between leave the pulse state as it was.
 		if(levelCircleValue == 1) {
-			_startSpecial = true;
+			if(!_specialOn) _startSpecial = true;
 			_specialOn = true;
 		}else if(levelCircleValue <= 0) {
 			_startSpecial = false;
@@ -294,6 +295,7 @@ public class ScreenGameMenuRex : GUIContainer
 										TweenEventType.COMPLETE, delegate(TweenEvent evt) 
 										{
 											_startRedBar = true;
+											if(!_isDying) _barraLifeMorrendo.alpha = 0;
 										});	
 		}
 	}

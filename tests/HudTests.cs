@@ -64,6 +64,21 @@ public class HudTests
 	}
 
 	[Fact]
+	public void LifeBar_BlinksRedAgainOnASecondDropBelowThirtyPercent()
+	{
+		Play.Level(1);
+		Play.Do("wait 11");
+		foreach (float life in new[] { 0.2f, 0.5f, 0.2f })
+		{
+			GUIManager.screenGame.SetLifeSlider(life);
+			Play.Do("wait 1");
+		}
+		var red = new System.Collections.Generic.List<float>();
+		for (int i = 0; i < 20; i++) { Host.Step(); red.AddRange(Play.Drawn("level_barra_life_end").Select(d => d.alpha)); }
+		Assert.Contains(red, a => a > 0.9f);
+	}
+
+	[Fact]
 	public void Achievements_TheFakeAwardIsAskedOfThePageAndTheAwardShows()
 	{
 		Play.Level(1);
