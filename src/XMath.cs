@@ -95,7 +95,7 @@ public class XMath
 		}
 		for (int i = 0; i < p_length; i++)
 		{
-			int p = RandomRange(0, p_length - 1);
+			int p = Random.Range(0, p_length);
 			int leaf = indexList[p];
 			indexList.RemoveAt(p);
 			indexList.Add(leaf);
@@ -141,7 +141,7 @@ public class XMath
 
 	public static uint Lerp(uint v0, uint v1, float r)
 	{
-		return (uint) (v0 + (v1 - v0)*r);
+		return (uint) (v0 + ((long) v1 - v0)*r);
 	}
 
 	public static float Lerp(float v0, float v1, float r)
@@ -239,7 +239,7 @@ public class XMath<T>
 				case "Single":
 					return (T) (object) XMath.random;
 				case "Double":
-					return (T) (object) XMath.random;
+					return (T) (object) (double) XMath.random;
 				case "Vector2":
 					Vector3 v2 = Random.onUnitSphere;
 					v2.y = 0;

@@ -413,6 +413,25 @@ public class LibraryTests
 		Assert.Equal(new Vector3(3, 0, 4), XMath.XZPosition(new Vector3(3, -2, 4)));
 	}
 
+	[Fact]
+	public void XMath_LerpsUnsignedDownwardAndGivesARandomDouble()
+	{
+		Assert.Equal(5u, XMath.Lerp(10u, 0u, 0.5f));
+		Assert.Equal(5u, XMath<uint>.Lerp(10u, 0u, 0.5f));
+		Assert.InRange(XMath<double>.random, 0, 1);
+	}
+
+	[Fact]
+	public void XMath_RandomIndexListGivesEveryOrder()
+	{
+		foreach (int length in new[] { 2, 3 })
+		{
+			HashSet<string> orders = new HashSet<string>();
+			for (int i = 0; i < 300; i++) orders.Add(string.Join(",", XMath.RandomIndexList(length)));
+			Assert.Equal(length == 2 ? 2 : 6, orders.Count);
+		}
+	}
+
 	static NavArea Area(string p_name, float p_x0, float p_x1)
 	{
 		GameObject go = new GameObject(p_name);
