@@ -33,13 +33,14 @@ public class FSM <EntityType>  {
 		
 		currentState = p_newState;
 		
-		// p_newState must not be null. ReturnToPreviousState passes null when there was no earlier
-		// state.
+		// p_newState must not be null. ReturnToPreviousState keeps the current state when there was
+		// no earlier state.
 		currentState.Enter(entity);
 	}
 	
 	public void ReturnToPreviousState()
 	{
-		ChangeState(previousState);
+		if(previousState != null)
+			ChangeState(previousState);
 	}
 }

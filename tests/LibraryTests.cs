@@ -394,6 +394,17 @@ public class LibraryTests
 	}
 
 	[Fact]
+	public void FSM_ReturnToPreviousStateWithNoEarlierStateKeepsTheCurrent()
+	{
+		List<string> log = new List<string>();
+		FSM<List<string>> fsm = new FSM<List<string>>(log);
+		fsm.ReturnToPreviousState();
+		fsm.ChangeState(new Step("idle"));
+		fsm.ReturnToPreviousState(); fsm.Update();
+		Assert.Equal(new[] { "enter idle", "idle" }, log);
+	}
+
+	[Fact]
 	public void Steering_SeeksFleesAndArrivesWithoutOvershooting()
 	{
 		Scene(() => { });
