@@ -18,18 +18,22 @@ public class TimerManager : MonoBehaviour
 
     public static bool checkTimeScale;
 
+    private float lastRealTime;
+
     private void Update()
     {
         int total = timerList.Count;
         runningTimers = 0;
+        float realTime = Time.realtimeSinceStartup - lastRealTime;
+        lastRealTime = Time.realtimeSinceStartup;
 
         if (total <= 0) return;
 
         float dTime = Time.deltaTime;
         if (checkTimeScale)
         {
-            // Divides out timeScale so timers run in unscaled time.
-            dTime /= Time.timeScale;
+            // Real time since the last frame, so timers run in unscaled time, at timeScale 0 too.
+            dTime = realTime;
         }
 
         Timer timer;
@@ -60,6 +64,7 @@ public class TimerManager : MonoBehaviour
         checkTimeScale = false;
         GameObject go = new GameObject("_TimerManager");
         instance = go.AddComponent<TimerManager>();
+        instance.lastRealTime = Time.realtimeSinceStartup;
         instance.timerList = new List<Timer>(MIN_TIMER_COUNT);
     }
 

@@ -337,6 +337,21 @@ public class LibraryTests
 		Assert.False(panel.shown);
 		Assert.Equal(Vector2.zero, s.scale);
 	}
+
+	[Fact]
+	public void Timer_RunsInRealTimeWhilePausedAtTimeScaleZeroWhenAskedTo()
+	{
+		List<string> calls = new List<string>();
+		Scene(() => { });
+		Timer.TimedFunction(0.5f, delegate { calls.Add("due"); });
+		TimerManager.checkTimeScale = true;
+		Time.timeScale = 0;
+		Host.Run(0.4f);
+		Assert.Empty(calls);
+		Host.Run(0.2f);
+		TimerManager.checkTimeScale = false;
+		Assert.Equal(new[] { "due" }, calls);
+	}
 	#endregion
 
 	#region events, states, steering, maths, paths, keys
