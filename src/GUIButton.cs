@@ -38,10 +38,10 @@ public class GUIButton : GUIContainer
 	}
 	
 	/// <summary>
-	/// The text-only constructor does not chain to this(), so the sprites and _button stay null and
-	/// the width, height and texture members throw.
+	/// The text-only constructor chains to this() for the empty layers, then puts the text on top;
+	/// the button's size is the text's.
 	/// </summary>
-	public GUIButton(string p_buttonText, Font p_font, Color p_normalColor, Color p_overColor){
+	public GUIButton(string p_buttonText, Font p_font, Color p_normalColor, Color p_overColor) : this(){
 		_textButton = new GUITextField();
 		_textButton.font = p_font;
 		_textButton.autoSize = TextFieldAutoSize.ALL;
@@ -140,8 +140,9 @@ public class GUIButton : GUIContainer
 	
 	public override float width {
 		get {
-			// The width is read from the normal sprite but the height from _button.
-			return _normalSprite.width;
+			// The width is read from the normal sprite but the height from _button; a text button
+			// reads both from its text.
+			return _textButton != null ? _textButton.width : _normalSprite.width;
 		}
 		set {
 			if(_normalSprite != null)
@@ -156,7 +157,7 @@ public class GUIButton : GUIContainer
 	
 	public override float height {
 		get {
-			return _button.height;
+			return _textButton != null ? _textButton.height : _button.height;
 		}
 	}
 

@@ -242,6 +242,16 @@ public class LibraryTests
 		Assert.Same(fonts[3], GUIFontLibrary.font["Oswald"][40]);
 		Assert.Null(GUIFontLibrary.font["Arial"]);
 	}
+
+	[Fact]
+	public void Button_TextOnlyIsAsBigAsItsText()
+	{
+		GUIButton button = null;
+		Scene(() => GUIStage.stage.AddChild(button = new GUIButton("Play", new Font { name = "Oswald12" }, Color.white, Color.red) { x = 50, y = 60 }));
+		Host.Step();
+		Assert.True(button.width > 0);
+		AssertRect(50, 60, button.width, button.height, One("Play").rect);
+	}
 	#endregion
 
 	#region tweens and timers
