@@ -499,7 +499,7 @@ public class GUIDisplayObject : EventDispatcher<int, GUIEventHandler>
             Vector2 tNormalizeVector = value / value.magnitude;
             // Angle is measured clockwise, in the direction y grows downward on screen. A zero
             // vector divides by zero and gives NaN.
-            rotation = ((tNormalizeVector.y > 0 ? 360f * Mathf.Deg2Rad - Mathf.Acos(tNormalizeVector.x) : Mathf.Acos(tNormalizeVector.x)) * Mathf.Rad2Deg);
+            rotation = ((tNormalizeVector.y < 0 ? 360f * Mathf.Deg2Rad - Mathf.Acos(tNormalizeVector.x) : Mathf.Acos(tNormalizeVector.x)) * Mathf.Rad2Deg);
         }
     }
 
@@ -518,7 +518,7 @@ public class GUIDisplayObject : EventDispatcher<int, GUIEventHandler>
         }
         // up is forward turned 90 degrees, so setting it turns the vector back before assigning it
         // to forward.
-        set { forward = new Vector2(-value.y, value.x); }
+        set { forward = new Vector2(value.y, -value.x); }
     }
 
     public Vector2 down

@@ -252,6 +252,16 @@ public class LibraryTests
 		Assert.True(button.width > 0);
 		AssertRect(50, 60, button.width, button.height, One("Play").rect);
 	}
+
+	[Fact]
+	public void Direction_ForwardAndUpTurnTheElementToTheVectorGiven()
+	{
+		GUISprite s = new GUISprite("s");
+		s.forward = new Vector2(0, 1);
+		Near(90, s.rotation);
+		s.up = s.up;
+		Near(90, s.rotation);
+	}
 	#endregion
 
 	#region tweens and timers
