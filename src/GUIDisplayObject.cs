@@ -548,7 +548,7 @@ public class GUIDisplayObject : EventDispatcher<int, GUIEventHandler>
         get
         {
             Vector2 tPosition = screenPosition;
-            return new Rect(tPosition.x - pivotX, tPosition.y - pivotY, width, height);
+            return new Rect(tPosition.x, tPosition.y, width, height);
         }
     }
 
@@ -581,7 +581,7 @@ public class GUIDisplayObject : EventDispatcher<int, GUIEventHandler>
     public virtual Vector2 ScreenToLocal( Vector2 p_point ) { return screenTransform.inverse.MultiplyPoint(p_point); }
     public virtual Vector2 ScreenToLocal( float p_x, float p_y ) { return ScreenToLocal(new Vector2(p_x, p_y)); }
 
-    public virtual Vector2 LocalToScreen(Vector2 p_point) { return (Vector2)screenTransform.MultiplyPoint(p_point) + pivot; }
+    public virtual Vector2 LocalToScreen(Vector2 p_point) { return screenTransform.MultiplyPoint(p_point); }
     public virtual Vector2 LocalToScreen(float p_x, float p_y) { return LocalToScreen(new Vector2(p_x, p_y)); }
 
     // 屏幕坐标碰撞检测

@@ -262,6 +262,18 @@ public class LibraryTests
 		s.up = s.up;
 		Near(90, s.rotation);
 	}
+
+	[Fact]
+	public void Pivot_ScreenRectAndLocalToScreenMatchWhereTheElementDraws()
+	{
+		GUISprite a = null;
+		Scene(() => GUIStage.stage.AddChild(a = new GUISprite("a", Tex("a", 40, 30)) { x = 100, y = 50, pivot = new Vector2(20, 15) }));
+		Host.Step();
+		AssertRect(80, 35, 40, 30, One("a").rect);
+		AssertRect(80, 35, 40, 30, a.screenRect);
+		Assert.Equal(new Vector2(80, 35), a.LocalToScreen(0, 0));
+		Assert.Equal(new Vector2(300, 200), a.LocalToScreen(a.ScreenToLocal(300, 200)));
+	}
 	#endregion
 
 	#region tweens and timers
