@@ -727,8 +727,10 @@ public class GUIDisplayObject : EventDispatcher<int, GUIEventHandler>
         displayState.color *= _color;
         displayState.rotation += _rotation;
         displayState.isMasked = displayState.isMasked || _hasMask;
-        // Saves the wrap mode so PopState can write it back to the texture when drawing is done.
+        // Saves the texture's wrap mode so PopState can write it back when drawing is done, and
+        // draws with this node's own.
         displayState.wrapMode = _texture == null ? TextureWrapMode.Clamp : _texture.wrapMode;
+        if (_texture != null) _texture.wrapMode = _wrapMode;
         
         currentColor = new Color(displayState.color.r, displayState.color.g, displayState.color.b, displayState.alpha);
     }
@@ -736,6 +738,12 @@ public class GUIDisplayObject : EventDispatcher<int, GUIEventHandler>
     // 渲染画布状态回到上一节点状态
     protected virtual void PopState()
     {
+        // The children have put back this node's state, which holds its texture's saved wrap mode.
+        if (_texture != null)
+        {
+            _texture.wrapMode = displayState.wrapMode;
+        }
+
         displayState = currentDisplayState;
 
         SetViewport(displayState.viewPort);
@@ -743,11 +751,6 @@ public class GUIDisplayObject : EventDispatcher<int, GUIEventHandler>
         // Puts back the parent's colour. The parent's alpha is left out of what GUI.color receives
         // here.
         GUI.color = displayState.color;
-
-        if (_texture != null)
-        {
-            _texture.wrapMode = displayState.wrapMode;
-        }
     }
 
     #endregion OnGUI

@@ -274,6 +274,23 @@ public class LibraryTests
 		Assert.Equal(new Vector2(80, 35), a.LocalToScreen(0, 0));
 		Assert.Equal(new Vector2(300, 200), a.LocalToScreen(a.ScreenToLocal(300, 200)));
 	}
+
+	[Fact]
+	public void WrapMode_IsTheNodesWhileItDrawsAndTheTexturesAfter()
+	{
+		Texture2D tiles = Tex("tiles", 8, 8);
+		TextureWrapMode drawing = TextureWrapMode.Repeat;
+		Scene(() =>
+		{
+			GUIContainer holder = new GUIContainer(), node = new GUIContainer { texture = tiles };
+			node.AddListener(GUIEventType.DRAW, e => drawing = tiles.wrapMode);
+			GUIStage.stage.AddChild(holder);
+			holder.AddChild(node);
+		});
+		Host.Step();
+		Assert.Equal(TextureWrapMode.Clamp, drawing);
+		Assert.Equal(TextureWrapMode.Repeat, tiles.wrapMode);
+	}
 	#endregion
 
 	#region tweens and timers
