@@ -615,8 +615,8 @@ public class GUIDisplayObject : EventDispatcher<int, GUIEventHandler>
 
         // Offsets are cut to whole pixels to keep drawing on the pixel grid. _m00 and _m11 stretch
         // the stage to fill the viewport, e.g. stage 800 with viewport 400 gives 2. This mixes in
-        // this node's own mask offset even when p_viewport is the whole stage.
-        float _m03 = (int)(-l_viewport_x + maskOffsetX), _m13 = (int)(-t_viewport_y + maskOffsetY), _m00 = t_stage_w / l_viewport_w, _m11 = t_stage_h / t_viewport_h, _m30 = (int)p_x, _m31 = (int)p_y;
+        // this node's own mask offset, only while it has a mask.
+        float _m03 = (int)(-l_viewport_x + (_hasMask ? maskOffsetX : 0)), _m13 = (int)(-t_viewport_y + (_hasMask ? maskOffsetY : 0)), _m00 = t_stage_w / l_viewport_w, _m11 = t_stage_h / t_viewport_h, _m30 = (int)p_x, _m31 = (int)p_y;
         float scale_x = p_scale_x, scale_y = p_scale_y;
         float rtm_00 = tRotationMatrix.m00, rtm_01 = tRotationMatrix.m01, rtm_10 = tRotationMatrix.m10, rtm_11 = tRotationMatrix.m11;
         float pivot_x = (int)-p_pivot_x, pivot_y = (int)-p_pivot_y;
@@ -748,9 +748,8 @@ public class GUIDisplayObject : EventDispatcher<int, GUIEventHandler>
 
         SetViewport(displayState.viewPort);
         
-        // Puts back the parent's colour. The parent's alpha is left out of what GUI.color receives
-        // here.
-        GUI.color = displayState.color;
+        // Puts back the parent's colour and alpha.
+        GUI.color = new Color(displayState.color.r, displayState.color.g, displayState.color.b, displayState.alpha);
     }
 
     #endregion OnGUI
