@@ -46,7 +46,7 @@ public class GUIPlacer : MonoBehaviour {
 		listObjectsToPlace.Add(new GUIPlacerObject(p_object, p_horizontalAlign, p_verticalAlign));
 	}
 	
-	void Alwake(){
+	void Awake(){
 		baseSnap = new Vector2(10, 10);
 	}
 	
