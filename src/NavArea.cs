@@ -88,21 +88,22 @@ public class NavArea : MonoBehaviour
 			vertices[i] = transform.TransformPoint(vertices[i]);
 		}
 		
-		for(int i = 1; i < (triangles.Length-3); i++)
+		// Each triangle is three entries of triangles: i - 1, i and i + 1.
+		for(int i = 1; i < triangles.Length; i += 3)
 		{
 			Edge e1 =  new Edge();
-			e1.v1 = vertices[i+0];
-			e1.v2 = vertices[i+1];
+			e1.v1 = vertices[triangles[i+0]];
+			e1.v2 = vertices[triangles[i+1]];
 			e1.vector = (e1.v1 - e1.v2).normalized;
 				
 			Edge e2 =  new Edge();
-			e2.v1 = vertices[i+0];
-			e2.v2 = vertices[i-1];
+			e2.v1 = vertices[triangles[i+0]];
+			e2.v2 = vertices[triangles[i-1]];
 			e2.vector = (e2.v1 - e2.v2).normalized;
 				
 			Edge e3 =  new Edge();
-			e3.v1 = vertices[i+1];
-			e3.v2 = vertices[i-1];
+			e3.v1 = vertices[triangles[i+1]];
+			e3.v2 = vertices[triangles[i-1]];
 			e3.vector = (e3.v1 - e3.v2).normalized;
 		
 			edges.Add(e1);

@@ -115,8 +115,8 @@ public class PathFinding
 					continue;
 				}
 				
-				//Calcula a distancia futura
-				float tGScore = gScore[lowInOpen] + XMath.XZDistance(connection.position, p_end.position);
+				//Calcula a distancia percorrida até a conexão
+				float tGScore = gScore[lowInOpen] + XMath.XZDistance(lowInOpen.position, connection.position);
 				
 				bool tGScoreIsBest = false;
 				

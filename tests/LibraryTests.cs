@@ -562,6 +562,30 @@ public class LibraryTests
 		Tap(0.1f); Tap(0.1f);
 		Assert.Equal(2, reader.fired);
 	}
+
+	[Fact]
+	public void PathFinding_TakesTheShortestRouteAndNavAreasReadTheirTriangles()
+	{
+		NavArea left = null, middle = null, right = null, wide = null;
+		Scene(() =>
+		{
+			left = Area("left", -24, -8); middle = Area("middle", -8, 8); right = Area("right", 8, 24);
+			// x -8..56 as a fan of four triangles round its centre (24, 0, 0): 12 indices, 5 vertices
+			GameObject go = new GameObject("wide");
+			go.transform.position = new Vector3(24, 0, 0);
+			go.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { new Vector3(-32, 0, -5), new Vector3(32, 0, -5), new Vector3(-32, 0, 5), new Vector3(32, 0, 5), Vector3.zero }, triangles = new[] { 4, 0, 2, 4, 2, 3, 4, 3, 1, 4, 1, 0 } };
+			go.AddComponent<Renderer>();
+			wide = go.AddComponent<NavArea>();
+			go.SendMessage("Reset");
+			left.connections.AddRange(new[] { middle, wide });
+			middle.connections.Add(right);
+			wide.connections.Add(right);
+		});
+		Assert.Empty(Play.Printed("Error"));
+		Assert.Equal(12, wide.edges.Count);
+		// centre to centre: 16 + 16 through middle, 40 + 8 through wide
+		Assert.Equal(new[] { right, middle }, PathFinding.Find(left, right));
+	}
 	#endregion
 
 	#region players and cameras
