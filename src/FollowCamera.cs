@@ -67,7 +67,7 @@ public class FollowCamera : FreeCamera, IAtractable
             targetToFollow = targetToLook;
 
         if (space == Space.Self)
-			realOffSet = targetToFollow.TransformDirection(offSet);
+			realOffSet = targetToFollow.TransformDirection(realOffSet);
 		
 		// This goal is used by the next frame's lerp, so the camera always moves toward last
 		// frame's goal plus any BeInfluenced push made since.

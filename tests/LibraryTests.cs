@@ -703,5 +703,26 @@ public class LibraryTests
 		Assert.Equal(4, rolls.Count);
 		for (int i = 0; i < 4; i++) Assert.InRange(rolls[i] * (i % 2 == 0 ? 1 : -1), 1.49f, 5.01f);
 	}
+
+	[Fact]
+	public void FollowCamera_ZoomScalesTheOffsetInSelfSpace()
+	{
+		FollowCamera follow = null;
+		Transform hero = null;
+		Scene(() =>
+		{
+			hero = Body("hero", Vector3.zero).transform;
+			GameObject go = Body("camera", Vector3.zero);
+			go.AddComponent<Camera>();
+			follow = go.AddComponent<FollowCamera>();
+			follow.follow = true; follow.smooth = 4; follow.targetToFollow = hero;
+			follow.space = Space.Self; follow.offSet = new Vector3(0, 9, -12);
+		});
+		hero.rotation = Quaternion.Euler(0, 90, 0);
+		Host.Step();
+		follow.zoomFactor = 0.5f;
+		Host.Run(3f);
+		Assert.True(Vector3.Distance(new Vector3(-6, 4.5f, 0), follow.position) < 0.05f, follow.position.ToString());
+	}
 	#endregion
 }
