@@ -124,8 +124,8 @@ public class EnemiesManager : MonoBehaviour {
 		levels[currentLevel].enemiesToKill--;
 		totalKilledEnemies++;
 		enemiesKilledInRound++;
-		// Advancing past the last level makes levels[currentLevel] throw on the next lookup.
-		if(levels[currentLevel].enemiesToKill<=0){
+		// The last level stays once its quota is met: there is no level past it.
+		if(levels[currentLevel].enemiesToKill<=0 && currentLevel<levels.Length-1){
 			currentLevel++;
 		}
 		eventSystem.Dispatch(Events.ENEMY_DIED);

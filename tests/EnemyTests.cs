@@ -133,6 +133,12 @@ public class EnemyTests
 		Play.Do("wait 4");
 		Assert.Equal(3, Evos().Count);	// the round's quota is met
 		Assert.False(m.isBossActive);	// but the field is not clear
+		m.currentLevel = m.levels.Length - 1;
+		m.levels[m.currentLevel].enemiesToKill = 1;	// the last level's quota is met: it stays
+		Evos()[0].Die();
+		Play.Do("wait 1");
+		Assert.Equal(m.levels.Length - 1, m.currentLevel);
+		Assert.Empty(Play.Printed("Error"));
 	}
 
 	[Fact]
