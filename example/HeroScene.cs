@@ -95,8 +95,7 @@ public static class HeroScene
 		HeroTask<HeroDead>(behaviors, "Dead", HeroStates.DEAD, Clip(anim, "death", 2.5f, false), 1f);
 		anim.clip = idle.animationClip;
 
-		// weapons: SWORD from the start, the other three from level 1 (RexInput and HeroDead call Rex.ChangeWeapon until
-		// weapon 0, which never comes if HANDS is open and BAZOOKA is not; BARE_HANDS is never gated)
+		// weapons: SWORD from the start, the other three from level 1 (BARE_HANDS is never gated)
 		GameObject weapons = Scenes.Child(go, "Weapons");
 		int[] availableAt = { 0, 1, 1, 1 };
 		rex.weaponCombos = new WeaponCombo[4];

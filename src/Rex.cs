@@ -57,9 +57,13 @@ public class Rex : Hero
         // always reachable.
         if (weaponIndex + 1 < weaponCombos.Length - 1)
         {
+            // A locked next weapon sends a middle weapon back to weapon 0, so the cycle (and the
+            // callers looping to weapon 0) always gets there.
             if (weaponCombos[weaponIndex + 1].availableAtLevel > level)
             {
-                return;
+                if (weaponIndex == 0) return;
+                weaponCombos[weaponIndex].renderer.enabled = false;
+                weaponIndex = weaponCombos.Length - 1;
             }
         }
 

@@ -219,6 +219,13 @@ public class HeroTests
 		Assert.False(rex.boogiePack.enabled);
 		Assert.InRange(rex.transform.position.x - start.x, 3.5f, 4.2f);
 		Assert.InRange(rex.transform.position.z - start.z, -0.05f, 0.05f);
+		// with BAZOOKA locked, HANDS cycles back to SWORD, and so does an evade from HANDS
+		rex.weaponCombos[2].availableAtLevel = 2;
+		Play.Do("button change_weapon\nwait 0.3\nbutton change_weapon");
+		Assert.Equal(0, rex.weaponIndex);
+		Play.Do("wait 0.3\nbutton change_weapon\nwait 0.3\nkey RightArrow\nkey RightArrow");
+		Assert.Equal(HeroStates.EVADE, rex.state);
+		Assert.Equal(0, rex.weaponIndex);
 	}
 
 	[Fact]
