@@ -57,7 +57,7 @@ public class FollowPath : EnemyTask {
 		// A hero area change makes the path stale, so Engage recomputes it.
 		if(entity.currentPlayerTargeted.currentArea != lastKnownArea){
 			entity.ChangeBehavior("Engage");
-		}else if(entity.currentArea == entity.path[i]){
+		}else if(i >= 0 && entity.currentArea == entity.path[i]){
 			enterDelay += Time.deltaTime;
 			// Waits 0.3 s inside the reached area before aiming for the next gate.
 			if(enterDelay < 0.3f) return;

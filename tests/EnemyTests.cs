@@ -151,6 +151,12 @@ public class EnemyTests
 		Assert.Contains(seen, b => b.name == "Punch" || b.name == "Kick");
 		Assert.Equal("NavMiddle", grunt.currentArea.name);
 		Assert.True(Hero.it.energy < 1f);
+		// already in Rex's area: an empty path sends it back to Engage
+		grunt.path = new List<NavArea>();
+		grunt.ChangeBehavior("FollowPath");
+		Play.Do("wait 0.1");
+		Assert.NotEqual("FollowPath", grunt.currentBehavior.name);
+		Assert.Empty(Play.Printed("Error"));
 	}
 
 	[Fact]
