@@ -55,7 +55,7 @@ public class ActionPlayer : BasePlayer {
 		if(sender.owner.currentAttack.hitEffect != null){
 			Instantiate(sender.owner.currentAttack.hitEffect, 
 				transform.position + Vector3.up, Quaternion.identity);
-		} for(int i = 0; i < sender.owner.currentAttack.hitAudios.Length; i++) {
+		} if(sender.owner.currentAttack.hitAudios.Length > 0) {
 			sender.owner.audio.PlayOneShot(sender.owner.currentAttack.hitAudios[Random.Range(0, sender.owner.currentAttack.hitAudios.Length)], 0.1f);
 		}
 	}

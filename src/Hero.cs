@@ -124,6 +124,7 @@ public class Hero : ActionPlayer
 					audio.PlayOneShot(attackAudios[Random.Range(0, attackAudios.Length)]);
 	                break;
 	            case HeroStates.HIT:
+	            case HeroStates.BIG_HIT:
 					audio.PlayOneShot(hitAudios[Random.Range(0, hitAudios.Length)]);
 	                break;
 	        }

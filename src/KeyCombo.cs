@@ -29,6 +29,12 @@ public class KeyCombo {
 				pressed=true;
 				counter++;
 				timer=0;
+				// A one-press combo fires on the first press.
+				if(counter == times){
+					counter=0;
+					pressed=false;
+					return true;
+				}
 			}else{
 				if(timer<=delay){
 					counter++;

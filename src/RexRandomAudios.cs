@@ -21,6 +21,8 @@ public class RexRandomAudios : MonoBehaviour
 
     public float volume = 1.0f;
 
+    private bool chainStarted;
+
 
     // Use this for initialization
     void Start()
@@ -85,11 +87,12 @@ public class RexRandomAudios : MonoBehaviour
                     audioSource.PlayOneShot(killedBoss[Random.Range(0, killedBoss.Length)], volume);
                 });
                 break;
-            // Each move into IN_GAME starts a new timer chain, which can run beside any chain
-            // already scheduled.
+            // The first move into IN_GAME starts the timer chain, which then schedules itself; a
+            // later move into IN_GAME starts no second chain.
             case Events.STATE_CHANGED:
-                if ((GameStates)args[0] == GameStates.IN_GAME)
+                if ((GameStates)args[0] == GameStates.IN_GAME && !chainStarted)
                 {
+                    chainStarted = true;
                     Timer.TimedFunction(randomTimeEvos, delegate()
                     {
                         PlayAudio();

@@ -13,6 +13,7 @@ public class Surround : EnemyTask {
 		// Leaving the 0.9 to 1.1 attackDistance band sends the enemy back to Engage.
 		if(!(distanceToTarget < entity.attackDistance * 1.1f &&  distanceToTarget > entity.attackDistance * 0.9f)){
 			entity.ChangeBehavior("Engage");
+			return;
 		}
 		
 		if(entity.attackDelay > 0f){

@@ -22,7 +22,7 @@ public class TrailEffect : MonoBehaviour {
         {
             trail.emit = false;
         }
-        if (!attack.enabled)
+        if (attack != null && !attack.enabled)
         {
             return;
         }

@@ -42,7 +42,7 @@ public class VanKleiss : Enemy {
 		if(sender.owner.tag == "Player") {
             // Takes one tenth of the attack's damage.
             Damage(sender.owner.currentAttack.damage / 10f);
-			for(int i = 0; i < sender.owner.currentAttack.hitAudios.Length; i++) {
+			if(sender.owner.currentAttack.hitAudios.Length > 0) {
 				sender.owner.audio.PlayOneShot(sender.owner.currentAttack.hitAudios[Random.Range(0, sender.owner.currentAttack.hitAudios.Length)], 0.1f);
 			}
 			if(sender.owner.currentAttack.hitEffect != null){
