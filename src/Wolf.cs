@@ -54,7 +54,7 @@ public class Wolf : Enemy {
 			float damage = sender.owner.currentAttack.damage / 8f;
 			damage = Mathf.Clamp(damage, 0f, 0.4f);
 			Damage(damage);
-			for(int i = 0; i < sender.owner.currentAttack.hitAudios.Length; i++) {
+			if(sender.owner.currentAttack.hitAudios.Length > 0) {
 				sender.owner.audio.PlayOneShot(sender.owner.currentAttack.hitAudios[Random.Range(0, sender.owner.currentAttack.hitAudios.Length)], 0.1f);
 			}
 			ChangeBehavior("SimpleHit");
