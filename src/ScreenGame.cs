@@ -90,9 +90,9 @@ public class ScreenGame : GUIContainer
 		_hits = new ScreenGameHits();
 		_properties = new ScreenGameProperties();
 		_properties.y = 21;
-		// Event 3000 is a custom event; each firing toggles the instruction window. A window its own
-		// Exit button has faded out counts as closed.
-		_properties.AddListener(3000, (GUIBaseEvent ev) => { // -- HUD HELPER ---
+		// Each BUTTON_HELP_CLICK toggles the instruction window. A window its own Exit button has
+		// faded out counts as closed.
+		_properties.AddListener(ScreenGamePropertiesEvents.BUTTON_HELP_CLICK, (GUIBaseEvent ev) => { // -- HUD HELPER ---
 			if(!instructionWindowShow || _instructionsWindow.alpha == 0){
 				_instructionsWindow.Show();
 				instructionWindowShow = true;
