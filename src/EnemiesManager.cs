@@ -103,13 +103,13 @@ public class EnemiesManager : MonoBehaviour {
 			}
 		}else{
 			// The boss appears only when no current-level type has a living enemy.
-			bool check=true;
+			bool fieldClear=true;
 			for(int i=0;i<levels[currentLevel].enemies.Length;i++){
 				if(currentEnemies.ContainsKey(levels[currentLevel].enemies[i].type) && currentEnemies[levels[currentLevel].enemies[i].type]>0){
-					check=false;
+					fieldClear=false;
 				}
 			}
-			if(check){
+			if(fieldClear){
 				ActivateBoss();	
 			}
 		}

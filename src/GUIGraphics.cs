@@ -26,7 +26,7 @@ public class GUIGraphics
         d = d / d.magnitude;
         // Clockwise angle with y pointing down, the same rule as forward in the display object.
         float r = (d.y > 0 ? 360f * Mathf.Deg2Rad - Mathf.Acos( d.x ) : Mathf.Acos( d.x )) * Mathf.Rad2Deg;
-        var z = Vector2.Distance( p_p0, p_p1 );
+        var length = Vector2.Distance( p_p0, p_p1 );
 
         Matrix4x4 m;
         // Offset taken from the current GUI matrix so the line stays in the caller's space.
@@ -42,7 +42,7 @@ public class GUIGraphics
         GUI.matrix = GUI.matrix * m;
         p_color.a = p_alpha;
         GUI.color = p_color;
-        GUI.DrawTexture( new Rect( p_p0.x, p_p0.y, z, p_thickness ), _dot, ScaleMode.StretchToFill, true );
+        GUI.DrawTexture( new Rect( p_p0.x, p_p0.y, length, p_thickness ), _dot, ScaleMode.StretchToFill, true );
 
         // Restores every GUI value it changed so later drawing is not affected.
         GUI.backgroundColor = bcol;

@@ -38,9 +38,9 @@ public class GUIManager : MonoBehaviour
 	/// <summary>
 	/// Unlike GetTexture, a missing font returns null without logging anything.
 	/// </summary>
-	public static Font GetFont(string p_texName){
-		if (dictFonts.ContainsKey(p_texName)) {
-			return dictFonts[p_texName];
+	public static Font GetFont(string p_fontName){
+		if (dictFonts.ContainsKey(p_fontName)) {
+			return dictFonts[p_fontName];
 		} else {
 			return null;
 		}

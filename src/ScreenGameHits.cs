@@ -105,11 +105,11 @@ public class ScreenGameHits : GUIContainer {
 		
 		int number = _hitsNumbers;
         
-        int number1 = number/10;
-		int number2 = number - (number/10)*10;
+        int tens = number/10;
+		int units = number - (number/10)*10;
        
-        _textDecimal.frame= number1;
-		_textUnitario.frame= number2;
+        _textDecimal.frame= tens;
+		_textUnitario.frame= units;
         
         // A single hit never opens the counter; from two hits on it stays up and its idle timer
         // restarts.

@@ -140,24 +140,24 @@ public class ScreenGameOver : GUIContainer  {
 		});
 		// Horizontal spacing between digit cells, narrower than the 31 px frame so digits overlap
 		// slightly.
-		int y = 20; 
+		int digitSpacing = 20; 
 
         _firstPoint = new GUIMovieClip(string.Empty, GUIManager.GetTexture("points"), 0f, 0, 10, 31, 31);
 
 		_secondPoint = new GUIMovieClip(string.Empty, GUIManager.GetTexture("points"), 0f, 0,10, 31, 31);
-		_secondPoint.x=y;
+		_secondPoint.x=digitSpacing;
 
 		_thirdPoint = new GUIMovieClip(string.Empty, GUIManager.GetTexture("points"), 0f, 0, 10, 31, 31);
-		_thirdPoint.x=y*2;
+		_thirdPoint.x=digitSpacing*2;
 
 		_fortPoint = new GUIMovieClip(string.Empty, GUIManager.GetTexture("points"), 0f, 0, 10, 31, 31);
-		_fortPoint.x=y*3;
+		_fortPoint.x=digitSpacing*3;
 
 		_fivePoint = new GUIMovieClip(string.Empty, GUIManager.GetTexture("points"), 0f, 0, 10, 31, 31);
-		_fivePoint.x=y*4;
+		_fivePoint.x=digitSpacing*4;
 
 		_sixPoint = new GUIMovieClip(string.Empty, GUIManager.GetTexture("points"), 0f, 0, 10, 31, 31);
-		_sixPoint.x=y*5;
+		_sixPoint.x=digitSpacing*5;
 
         _fadeSprite = new GUISprite(GUIManager.GetTexture("blackdot"));
         _fadeSprite.alpha = 0;
