@@ -251,7 +251,7 @@ public class GUITextField : GUIInteractiveObject
             if (style == null) return 0;
 
             float min, max; 
-            float maxLength = 0;
+            float maxWidth = 0;
 
             if (_content == null) return 0;
             if (style == null) return 0;
@@ -269,12 +269,12 @@ public class GUITextField : GUIInteractiveObject
             {
                 _content.text = lines[i];
                 style.CalcMinMaxWidth(_content, out min, out max);
-                maxLength = Mathf.Max(maxLength, Mathf.Max(min, max));
+                maxWidth = Mathf.Max(maxWidth, Mathf.Max(min, max));
             }
 
             _text = _content.text = keepText;
 
-            return maxLength;
+            return maxWidth;
         }
     }
 
@@ -350,11 +350,8 @@ public class GUITextField : GUIInteractiveObject
         // Recovers the screen position from the modelview translation divided by scale. For
         // example, m03 200 with m00 2 gives x 100. The matrix is then reset so the IMGUI control
         // is not transformed twice.
-        float gM00 = GL.modelview.m03 / GL.modelview.m00;
-        float gM11 = GL.modelview.m13 / GL.modelview.m11;
-
-        tempRect.x = gM00;
-        tempRect.y = gM11;
+        tempRect.x = GL.modelview.m03 / GL.modelview.m00;
+        tempRect.y = GL.modelview.m13 / GL.modelview.m11;
         
         GL.PushMatrix();
         GL.LoadIdentity();
