@@ -589,7 +589,7 @@ public class GUIDisplayObject : EventDispatcher<int, GUIEventHandler>
     public virtual bool ScreenHitTest( Vector2 p_point ) { return ScreenHitTest( p_point.x, p_point.y ); }
 
     // 局部坐标碰撞检测
-    public virtual bool LocalHitTest( float p_x, float p_y ) { float lX = p_x, rY = p_y; return lX >= 0 && lX <= width && rY >= 0 && rY <= height; }
+    public virtual bool LocalHitTest( float p_x, float p_y ) { return p_x >= 0 && p_x <= width && p_y >= 0 && p_y <= height; }
     public virtual bool LocalHitTest( Vector2 p_point ) { return LocalHitTest( p_point.x, p_point.y ); }
 
 

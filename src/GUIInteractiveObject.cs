@@ -80,9 +80,7 @@ public class GUIInteractiveObject : GUIDisplayObject
     {
         get
         {
-            bool key = Input.GetKey(KeyCode.Mouse0);
-
-            if (!key) return false;
+            if (!Input.GetKey(KeyCode.Mouse0)) return false;
 
             // Until a fresh press is seen, a button that is held counts as up, so a press held
             // since before startup is ignored. The flag is static, so after any element sees a

@@ -127,7 +127,7 @@ public class IntroScreen : MonoBehaviour
 			TweenManager.Add (audio, "volume", 0f, 1f, 0f, LinearEase.Ease);
 			
 			// The 1 s delay covers the 0.9 s fade-out before the scene changes.
-			Timer.TimedFunction(1f, (EmptyHandler)delegate(){
+			Timer.TimedFunction(1f, delegate(){
 				// The stage is cleared before the level loads so the next scene builds a new one.
 				GUIStage.stage = null;
 				Application.LoadLevel(1);
