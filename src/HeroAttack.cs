@@ -78,7 +78,7 @@ public class HeroAttack : Attack{
 			}
 		}
 		
-		// NORMAL cancels are buffered and fire at POST_HIT; INSTANT cancels switch right away but
+		// BUFFERED cancels wait and fire at POST_HIT; INSTANT cancels switch right away but
 		// only if already in POST_HIT.
 		for(int i=0;i<exitAttacks.Length;i++){
 			if(Input.GetButtonDown(Game.it.buttons[exitAttacks[i].button]) && Hero.it.level >= exitAttacks[i].availableAtLevel){
