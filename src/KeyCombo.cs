@@ -29,23 +29,18 @@ public class KeyCombo {
 				pressed=true;
 				counter++;
 				timer=0;
-				// A one-press combo fires on the first press.
-				if(counter == times){
-					counter=0;
-					pressed=false;
-					return true;
-				}
 			}else{
 				if(timer<=delay){
 					counter++;
 					timer=0;
-					if(counter == times){
-						timer=0;
-						counter=0;
-						pressed=false;
-						return true;
-					}
 				}
+			}
+			// Checked after every press, so a one-press combo fires on the first one.
+			if(counter == times){
+				timer=0;
+				counter=0;
+				pressed=false;
+				return true;
 			}
 		}
 		
